@@ -1,0 +1,21 @@
+using TMPro;
+using UnityEngine;
+
+/// <summary>
+/// Shows the amount from the latest blueprint pickup, not a running total.
+/// </summary>
+public class BlueprintDisplay : MonoBehaviour
+{
+    public TextMeshProUGUI BlueprintText;
+    // Start is called before the first frame update
+    void Start()
+    {
+        // Subscribes to GameManager's pickup event, not EconomicsManager's.
+        GameManager.Instance.BluePrintPickedUpEvent += OnPickedUp;
+    }
+
+    private void OnPickedUp(EquipmentEnum blueprint, int value)
+    {
+        BlueprintText.text = value.ToString();
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Turns on projection for every ragdoll joint so the limbs snap back instead of stretching apart.
+/// </summary>
+public class HumanJointsStabilization : MonoBehaviour
+{
+    void Start()
+    {
+        CharacterJoint[] jointsS = GetComponentsInChildren<CharacterJoint>();
+        foreach (var j in jointsS)
+        {
+            j.enableProjection = true;
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+
+
+/// <summary>
+/// Holds no logic.
+/// </summary>
+public class LevelManager : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,54 @@
+using UnityEngine;
+using NWH.WheelController3D;
+using NWH.VehiclePhysics;
+
+/// <summary>
+/// Emits ground debris from the wheel on any friction preset other than Generic.
+/// </summary>
+public class WheelDebris : MonoBehaviour
+{
+
+    public GameObject debrisParticlesPrefab;
+
+    private WheelController wheelController;
+    private ParticleSystem debris;
+
+    // Use this for initialization
+    void Start()
+    {
+        // Must sit as a child of the WheelController's object.
+        wheelController = base.transform.parent.GetComponent<WheelController>();
+
+        if (debrisParticlesPrefab != null)
+        {
+            GameObject parti = (GameObject)Instantiate(debrisParticlesPrefab, base.transform.position, debrisParticlesPrefab.transform.rotation, base.transform);
+            debris = parti.GetComponent<ParticleSystem>();
+        }
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (wheelController.activeFrictionPresetEnum != WheelController.FrictionPreset.FrictionPresetEnum.Generic)
+        {
+            // Grows with slip times force plus a force term; e.g. slip 0.5 and force 2000 give 5 +
+            // 2 = 7.
+            float pEM = (wheelController.forwardFriction.slip * wheelController.forwardFriction.force / 200) + (wheelController.forwardFriction.force / 1000);
+            // Capped at 15 particles per second.
+            pEM = Mathf.Clamp(pEM, 0, 15);
+
+            var em = debris.emission;
+            em.rateOverTimeMultiplier = pEM;
+
+            var m = debris.main;
+            m.startSpeed = Mathf.Clamp(wheelController.forwardFriction.force / 1000, 0, 6);
+        }
+        else
+        {
+            // Throws when no prefab was set, since debris is then null.
+            var em = debris.emission;
+            em.rateOverTimeMultiplier = 0;
+
+        }
+    }
+}
