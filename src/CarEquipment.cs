@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using NWH.VehiclePhysics;
 using UnityEngine;
+using DataContainerJson;
 
 public class CarEquipment : MonoBehaviour
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Sirenix.OdinInspector;
 using UnityEngine;
 using UnityEngine.Serialization;
+using DataContainerJson;
 
 /// <summary>
 /// Saved state for one vehicle: access, level, color, the grade of each component, and the owned

@@ -6,7 +6,7 @@ public static class Extensions
     /// <summary>
     /// Result always takes n's sign; e.g. Mod(-1, 3) is 2, where -1 % 3 gives -1.
     /// </summary>
-    public static int Mod(int a, int n)
+    public static int Mod(this int a, int n)
     {
         if (n == 0)
             throw new System.ArgumentOutOfRangeException("n", "(a mod 0) is undefined.");

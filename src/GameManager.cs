@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using LevelScene;
 using NWH.VehiclePhysics;
-using cyteTra.VehicleFuel;
 
 public class GameManager : MonoBehaviour
 {

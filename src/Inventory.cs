@@ -1,7 +1,6 @@
 using System.Linq;
 using Sirenix.OdinInspector;
 using UnityEngine;
-using Utilites;
 
 /// <summary>
 /// Fixed set of slot buttons; an item occupies at most one slot and is placed in the first empty

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Utilites;
+using DataContainerJson;
 
 /// <summary>
 /// Garage controller for the main inventory and the backpack of equipped items; changes are saved

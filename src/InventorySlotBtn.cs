@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using DataContainerJson;
 
 /// <summary>
 /// One inventory card; slotVariant picks click behaviour (Inventory adds to the backpack, Equiped

@@ -3,6 +3,7 @@ using TMPro;
 using ScriptableObjects;
 using UnityEngine.UI;
 using Garage;
+using Grim;
 
 /// <summary>
 /// Colours the start button and starts the level only when the current car is unlocked or rented.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Root.Scripts.BuildScripts;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,7 @@
 using Sirenix.OdinInspector;
 using UnityEngine;
 using UnityEngine.UI;
+using Grim;
 
 public class MaterialSelector : SerializedMonoBehaviour
 {

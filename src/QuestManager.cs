@@ -3,6 +3,7 @@ using System.Linq;
 using Garage;
 using ScriptableObjects;
 using UnityEngine;
+using DataContainerJson;
 
 /// <summary>
 /// Central hub: gameplay calls the On* methods, and the active vehicle's quests listen to the

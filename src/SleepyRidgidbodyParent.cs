@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Quaroria;
 using Sirenix.OdinInspector;
 using UnityEngine;
 

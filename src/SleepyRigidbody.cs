@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Sirenix.OdinInspector;
 using UnityEngine;
-using Utilites;
 
 /// <summary>
 /// Prop piece that stays asleep with its colliders off or frozen until its parent wakes it on a

@@ -1,0 +1,194 @@
+// The example's host: does Unity's part and no more. It builds the scenes in code (Scenes/),
+// steps frames on simulated time, turns typed commands into the taps, held buttons and keys
+// that the scenes wire to the game's handlers, and reports what the screen then shows.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+public class Host
+{
+    /// <summary>One frame of simulated time.</summary>
+    public const float Frame = 1f / 60f;
+
+    readonly Dictionary<string, (string usage, Action<string[]> run)> commands = new Dictionary<string, (string, Action<string[]>)>();
+    readonly List<string> logLines = new List<string>();
+    Dictionary<string, string> labels = new Dictionary<string, string>();
+    Dictionary<string, bool> panels = new Dictionary<string, bool>();
+    string sceneList = "";
+
+    /// <summary>Starts the game: builds the assets and scenes, loads the boot scene and lets it settle.</summary>
+    public Host()
+    {
+        EngineHost.Reset();
+        Debug.Logged += logLines.Add;
+        GameAssets.Build();
+        BootSceneBuilder.Register(this);
+        GarageSceneBuilder.Register(this);
+        LevelSceneBuilder.Register(this);
+        Command("wait", "wait <seconds>", a => Run(Seconds(a)));
+        Command("quit", "quit", a => Key(KeyCode.Escape));
+        EngineHost.LoadFirstScene(BootSceneBuilder.Name);
+        Settle();
+    }
+
+    /// <summary>True once the game has asked to quit.</summary>
+    public bool Quit => EngineHost.QuitRequested;
+
+    /// <summary>Adds a command; a scene's Register calls it.</summary>
+    public void Command(string name, string usage, Action<string[]> run) => commands[name] = (usage, run);
+
+    /// <summary>Runs one typed line and returns what the screen then shows.</summary>
+    public List<string> Execute(string line)
+    {
+        var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        var output = new List<string>();
+        if (words.Length == 0)
+        {
+            return output;
+        }
+        if (!commands.TryGetValue(words[0], out var command))
+        {
+            output.Add($"unknown command '{words[0]}'; commands: {string.Join(", ", commands.Keys)}");
+            return output;
+        }
+        try
+        {
+            command.run(words.Skip(1).ToArray());
+        }
+        catch (UsageException e)
+        {
+            output.Add($"{e.Message}; usage: {command.usage}");
+            return output;
+        }
+        Settle();
+        output.AddRange(Changes());
+        return output;
+    }
+
+    /// <summary>Runs frames for the given game time.</summary>
+    public void Run(float seconds)
+    {
+        for (float t = 0; t < seconds && !EngineHost.QuitRequested; t += Frame)
+        {
+            EngineHost.Step(Frame);
+        }
+    }
+
+    /// <summary>Runs a few frames, then on while a scene fade is running.</summary>
+    public void Settle()
+    {
+        Run(0.25f);
+        var fader = SceneController.Instance != null ? SceneController.Instance.FaderCanvasGroup : null;
+        for (float t = 0; fader != null && fader.blocksRaycasts && t < 20 && !EngineHost.QuitRequested; t += Frame)
+        {
+            EngineHost.Step(Frame);
+        }
+    }
+
+    /// <summary>Presses a key for one frame.</summary>
+    public void Key(KeyCode key)
+    {
+        Input.SetKey(key, true);
+        EngineHost.Step(Frame);
+        Input.SetKey(key, false);
+    }
+
+    /// <summary>Taps the active button of that name, as a player would; fails when none is on screen.</summary>
+    public void Tap(string buttonName)
+    {
+        var button = Find<Button>(buttonName);
+        if (button == null || !button.interactable)
+        {
+            throw new UsageException($"no '{buttonName}' button to tap here");
+        }
+        button.onClick.Invoke();
+    }
+
+    /// <summary>The active component of that type on a GameObject of that name, or null.</summary>
+    public static T Find<T>(string objectName) where T : Component =>
+        Object.FindObjectsOfType<T>().FirstOrDefault(c => c.gameObject.name == objectName);
+
+    /// <summary>The seconds a command names, e.g. "gas 3".</summary>
+    public static float Seconds(string[] args)
+    {
+        if (args.Length != 1 || !float.TryParse(args[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var s) || s < 0 || s > 600)
+        {
+            throw new UsageException("give a number of seconds");
+        }
+        return s;
+    }
+
+    /// <summary>The enum member a command names, e.g. "upgrade Engine".</summary>
+    public static T Member<T>(string[] args) where T : struct, Enum
+    {
+        if (args.Length != 1 || !Enum.TryParse<T>(args[0], true, out var value) || !Enum.IsDefined(value))
+        {
+            throw new UsageException($"give one of {string.Join(", ", Enum.GetNames<T>())}");
+        }
+        return value;
+    }
+
+    /// <summary>The scenes loaded, the labels whose text changed, the panels opened or closed, and the log lines since last time.</summary>
+    public List<string> Changes()
+    {
+        var output = new List<string>();
+        var scenes = string.Join(", ", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name));
+        if (scenes != sceneList)
+        {
+            output.Add($"scenes: {scenes}");
+            sceneList = scenes;
+        }
+        var nowPanels = new Dictionary<string, bool>();
+        foreach (var t in Object.FindObjectsOfType<RectTransform>(true))
+        {
+            if (t.name.EndsWith("Panel") || t.name.EndsWith("Dialog"))
+            {
+                nowPanels[Path(t)] = t.gameObject.activeInHierarchy;
+            }
+        }
+        foreach (var p in nowPanels)
+        {
+            panels.TryGetValue(p.Key, out var was);
+            if (p.Value != was)
+            {
+                output.Add($"{(p.Value ? "opened" : "closed")} {p.Key}");
+            }
+        }
+        panels = nowPanels;
+        var nowLabels = new Dictionary<string, string>();
+        foreach (var text in Object.FindObjectsOfType<Text>())
+        {
+            nowLabels[Path(text.transform)] = text.text;
+        }
+        foreach (var text in Object.FindObjectsOfType<TextMeshProUGUI>())
+        {
+            nowLabels[Path(text.transform)] = text.text;
+        }
+        foreach (var l in nowLabels)
+        {
+            if (!labels.TryGetValue(l.Key, out var was) || was != l.Value)
+            {
+                output.Add($"{l.Key}: {l.Value}");
+            }
+        }
+        labels = nowLabels;
+        output.AddRange(logLines.Select(l => $"log: {l}"));
+        logLines.Clear();
+        return output;
+    }
+
+    static string Path(Transform t) => t.parent == null ? t.name : $"{Path(t.parent)}/{t.name}";
+}
+
+/// <summary>A command typed wrongly: it changes nothing and says so.</summary>
+public class UsageException : Exception
+{
+    public UsageException(string message) : base(message)
+    {
+    }
+}

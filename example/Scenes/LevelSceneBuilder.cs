@@ -1,0 +1,7 @@
+// Builds in code what the scene file held, and registers the commands that tap its buttons.
+public static class LevelSceneBuilder
+{
+    public static void Register(Host host)
+    {
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Currency of a quest reward.
+/// </summary>
+public enum DummyCurrencyType
+{
+    Soft,
+    Blueprint,
+    Hard
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Why a run ended.
+/// </summary>
+public enum GameOverCasesEnum
+{
+    OutOfFuel,
+    RolledOver,
+    Trigerred
+}

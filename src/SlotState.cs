@@ -1,0 +1,9 @@
+/// <summary>
+/// What an inventory slot shows.
+/// </summary>
+public enum SlotState
+{
+    Empty,
+    Normal,
+    Locked
+}

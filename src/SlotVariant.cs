@@ -1,0 +1,9 @@
+/// <summary>
+/// Where an inventory slot sits.
+/// </summary>
+public enum SlotVariant
+{
+    Inventory,
+    Equiped,
+    Header
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Stunts the detector recognises.
+/// </summary>
+public enum StuntEnum
+{
+    FrontFlip,
+    BackFlip,
+    Jump,
+    Wheelie,
+    Stoppie
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Track ids; Endless is the track a level plays by default.
+/// </summary>
+public enum TrackTypeEnum
+{
+    Endless = 1
+}

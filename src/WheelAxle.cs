@@ -1,0 +1,8 @@
+/// <summary>
+/// The axle of a wheel.
+/// </summary>
+public enum WheelAxle
+{
+    Front,
+    Rear
+}

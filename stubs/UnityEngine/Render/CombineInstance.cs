@@ -1,0 +1,10 @@
+// Stand-in for Unity's CombineInstance (UnityEngine): one mesh and its matrix for Mesh.CombineMeshes.
+namespace UnityEngine
+{
+    public struct CombineInstance
+    {
+        public Mesh mesh { get; set; }
+
+        public Matrix4x4 transform { get; set; }
+    }
+}
