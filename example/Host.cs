@@ -17,8 +17,10 @@ public class Host
 
     readonly Dictionary<string, (string usage, Action<string[]> run)> commands = new Dictionary<string, (string, Action<string[]>)>();
     readonly List<string> logLines = new List<string>();
+    readonly List<string> printed = new List<string>();
     Dictionary<string, string> labels = new Dictionary<string, string>();
     Dictionary<string, bool> panels = new Dictionary<string, bool>();
+    readonly Dictionary<Animator, int> triggersSeen = new Dictionary<Animator, int>();
     string sceneList = "";
 
     /// <summary>Starts the game: builds the assets and scenes, loads the boot scene and lets it settle.</summary>
@@ -30,6 +32,8 @@ public class Host
         BootSceneBuilder.Register(this);
         GarageSceneBuilder.Register(this);
         LevelSceneBuilder.Register(this);
+        QuestAssets.Register(this);
+        WorldParts.Register(this);
         Command("wait", "wait <seconds>", a => Run(Seconds(a)));
         Command("quit", "quit", a => Key(KeyCode.Escape));
         EngineHost.LoadFirstScene(BootSceneBuilder.Name);
@@ -67,8 +71,13 @@ public class Host
         }
         Settle();
         output.AddRange(Changes());
+        output.AddRange(printed);
+        printed.Clear();
         return output;
     }
+
+    /// <summary>A line a command prints itself, e.g. what the camera shows of the world.</summary>
+    public void Print(string line) => printed.Add(line);
 
     /// <summary>Runs frames for the given game time.</summary>
     public void Run(float seconds)
@@ -148,7 +157,8 @@ public class Host
         {
             if (t.name.EndsWith("Panel") || t.name.EndsWith("Dialog"))
             {
-                nowPanels[Path(t)] = t.gameObject.activeInHierarchy;
+                // A panel shown and hidden through its CanvasGroup (UIManager's) is closed while transparent.
+                nowPanels[Path(t)] = t.gameObject.activeInHierarchy && (t.GetComponent<CanvasGroup>() == null || t.GetComponent<CanvasGroup>().alpha > 0);
             }
         }
         foreach (var p in nowPanels)
@@ -177,6 +187,13 @@ public class Host
             }
         }
         labels = nowLabels;
+        // Animations started: an Animator's triggers fired since last time (a shake, a car driving in).
+        foreach (var animator in Object.FindObjectsOfType<Animator>())
+        {
+            triggersSeen.TryGetValue(animator, out var seen);
+            output.AddRange(animator.FiredTriggers.Skip(seen).Select(t => $"animation: {Path(animator.transform)} {t}"));
+            triggersSeen[animator] = animator.FiredTriggers.Count;
+        }
         output.AddRange(logLines.Select(l => $"log: {l}"));
         logLines.Clear();
         return output;

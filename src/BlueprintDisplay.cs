@@ -10,8 +10,7 @@ public class BlueprintDisplay : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Subscribes to GameManager's pickup event, not EconomicsManager's.
-        GameManager.Instance.BluePrintPickedUpEvent += OnPickedUp;
+        EconomicsManager.Instance.BluePrintPickedUpEvent += OnPickedUp;
     }
 
     private void OnPickedUp(EquipmentEnum blueprint, int value)

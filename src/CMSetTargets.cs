@@ -3,7 +3,7 @@ using LevelScene;
 using UnityEngine;
 
 /// <summary>
-/// Points this virtual camera at the car that exists at Start; a car spawned later is not tracked.
+/// Points this virtual camera at the car that exists at Start, and at each car spawned while it is enabled.
 /// </summary>
 public class CMSetTargets : MonoBehaviour
 {
@@ -25,10 +25,12 @@ public class CMSetTargets : MonoBehaviour
 
 	void OnEnable()
 	{
+		spawner = GameManager.Instance.Spawner;
+		spawner.VehicleInstantiatedEvent += Spawner_VehicleInstantiatedEvent;
 	}	
 	void OnDisable()
 	{
-
+		spawner.VehicleInstantiatedEvent -= Spawner_VehicleInstantiatedEvent;
 	}
 
 	void Spawner_VehicleInstantiatedEvent(ActiveVehicleProperties obj)

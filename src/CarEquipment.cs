@@ -234,8 +234,8 @@ public class CarEquipment : MonoBehaviour
     #endregion
     public void SetEquippedPerkData()
     {
-        // Perks are not applied in the intro scene.
-        if (SceneController.Instance.CurrentScene == SceneNamesEnum.IntroScene) return;
+        // Perks are not applied in the intro scene; a scene run without SceneController (a developer's) gets them.
+        if (SceneController.Instance != null && SceneController.Instance.CurrentScene == SceneNamesEnum.IntroScene) return;
         perks = DataController.Instance.GetCarData().InventoryEquipment;
         for (int i = 0; i < perks.Count; i++)
         {

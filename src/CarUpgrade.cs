@@ -48,8 +48,9 @@ public class CarUpgrade : MonoBehaviour {
     {
         InitBasicParams();
         SetVehicleUpgrades();
-        // Computed last, from the grades just loaded.
+        // Computed last, from the grades just loaded, and kept in the car's save for its initial push.
         CurrentCarLevel = GetCurrentLevel();
+        DataController.Instance.GetCarData(DataController.Instance.ActiveVehicle).VehicleLevel = CurrentCarLevel;
     }
 
     void SetVehicleUpgrades()

@@ -199,7 +199,7 @@ public class ConsumableItemsSystem : MonoBehaviour
                     GameManager.Instance.ItemVisibleByCamera(item, children[i]);
 
                     lastActiveItemIndex = i;
-                    if (!item.SpawnedObjDetails.IsPickedUp && !item.SpawnedObjDetails.IsSpawned)
+                    if (!item.SpawnedObjDetails.IsPickedUp && !item.SpawnedObjDetails.IsSpawned && item.ItemTypeEnum != ConsumableItemsEnum.None)
                     {
                         item.SpawnedObjDetails.SpawnedObjLink = SpawnFromPool(item).gameObject;
                         item.SpawnedObjDetails.IsSpawned = true;

@@ -36,7 +36,7 @@ public class DistanceToTarget : MonoBehaviour
         }
 
         var collection = QuestManager.Instance.GetQuestCollectionData();
-        quest = collection.FirstOrDefault(q => q.GetType().Equals(typeof(AchieveDistanceQuest)) && q.State == TaskState.InProgress);
+        quest = collection.FirstOrDefault(q => q.GetType().Equals(typeof(AchieveDistanceQuest)) && q.State == TaskState.Ready);
 
         // With no distance quest in progress the label disables itself, which stops Update.
         // Nothing here turns it back on.

@@ -141,7 +141,7 @@ public class EconomicsManager : MonoBehaviour
     /// </summary>
     public int GetStuntsBonus()
     {
-        var flipList = GameManager.Instance.StuntsDetector.FlipList;
+        var flipList = GameManager.Instance.StuntsDetector.SavedFlips;
         var jumpProps = GameManager.Instance.StuntsDetector.JumpProps;
         int reward = 0;
 

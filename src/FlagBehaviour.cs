@@ -80,7 +80,7 @@ public class FlagBehaviour : MonoBehaviour
                     pos.z = quest.Progress.Max + GameManager.Instance.Spawner.transform.position.z;
                     pos.y += 100;
                     RaycastAndSetPosition(pos);
-                    if (Mathf.Abs(quest.Progress.Max - GameManager.Instance.distance) < 0)
+                    if (quest.Progress.Max - GameManager.Instance.distance < 0)
                     {
                         UpdateQuest();
                     }
@@ -104,7 +104,7 @@ public class FlagBehaviour : MonoBehaviour
     public void UpdateQuest()
     {
         var collection = QuestManager.Instance.GetQuestCollectionData();
-        quest = collection.FirstOrDefault(q => q.GetType().Equals(typeof(AchieveDistanceQuest)) && q.State == TaskState.InProgress);
+        quest = collection.FirstOrDefault(q => q.GetType().Equals(typeof(AchieveDistanceQuest)) && q.State == TaskState.Ready);
     }
 
     /// <summary>

@@ -47,7 +47,6 @@ public class ItemsDetector : MonoBehaviour
             case ConsumableItemsEnum.Nitro:
                 other.gameObject.SetActive(false);
                 SetObjDetails(item);
-                equipment.EnableNitro(item.Value);
                 if (ItemDetectEvent != null)
                     ItemDetectEvent(item.ItemTypeEnum);
                 break;

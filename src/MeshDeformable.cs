@@ -24,6 +24,15 @@ public abstract class MeshDeformable : MonoBehaviour
 
     public abstract void AddDeformingForce(Vector3 point, float force);
 
+    private void Awake()
+    {
+        deformingMesh = meshFilter.mesh;
+        originalVertices = deformingMesh.vertices;
+        displacedVertices = deformingMesh.vertices;
+        vertexVelocities = new Vector3[originalVertices.Length];
+        VerticesToDisplace();
+    }
+
     /// <summary>
     /// Collects the indices of vertices whose local x and z lie strictly inside the box collider's
     /// footprint; y is ignored. Example: center.x 0 and size.x 4 accept x in (-2, 2). Vertices and

@@ -53,11 +53,11 @@ public class QuestManager : SerializedMonoBehaviour
     }
 
     /// <summary>
-    /// Handlers are detached only when leaving Main, but progress is saved on every unload.
+    /// Handlers are detached only when leaving the Garage, but progress is saved on every unload.
     /// </summary>
     private void OnBeforeSceneUnload(SceneNamesEnum obj)
     {
-        if (obj == SceneNamesEnum.Main)
+        if (obj == SceneNamesEnum.Garage)
         {
             carSwitcher.CarSpawnEvent -= OnCarSpawnEvent;
             carSwitcher.BeforeCarSpawnEvent -= OnBeforeCarSpawnEvent;
@@ -73,7 +73,7 @@ public class QuestManager : SerializedMonoBehaviour
     /// </summary>
     private void OnAfterSceneLoad(SceneNamesEnum obj)
     {
-        if (obj == SceneNamesEnum.Main)
+        if (obj == SceneNamesEnum.Garage)
         {
             QuestsClear();
             carSwitcher = FindObjectOfType<Garage.CarSwitcher>();
@@ -99,15 +99,14 @@ public class QuestManager : SerializedMonoBehaviour
     }
 
     /// <summary>
-    /// Quests run only for unlocked vehicles, and InitFinishedEvent is invoked with no null check,
-    /// so it needs a subscriber.
+    /// Quests run only for unlocked vehicles.
     /// </summary>
     private void OnCarSpawnEvent(CarProperties obj)
     {
         if (DataController.Instance.GetCarData(obj.type).Access == VehicleAccess.Unlocked)
         {
             QuestsInit();
-            InitFinishedEvent.Invoke();
+            InitFinishedEvent?.Invoke();
         }
     }
 

@@ -103,10 +103,12 @@ public class TrackSegmentsLoader : MonoBehaviour
                 {
                     next.gameObject.SetActive(true);
                 }
-                // Once the car passes the next segment's origin it becomes current, and the old
-                // current is kept as previous.
+                // Once the car passes the next segment's origin it becomes current, the old
+                // current is kept as previous and the old previous is destroyed.
                 if (carPos.z - next.transform.position.z > 0)
                 {
+                    if (previous != null)
+                        Destroy(previous.gameObject);
                     previous = current;
                     current = next;
                     next = null;
@@ -140,10 +142,12 @@ public class TrackSegmentsLoader : MonoBehaviour
                     previous.gameObject.SetActive(true);
                 }
                 
-                // When the car goes behind the previous segment's end, the window shifts backward
-                // and next is reused, not reloaded.
+                // When the car goes behind the previous segment's end, the window shifts backward:
+                // the old next is destroyed and current becomes next, not reloaded.
                 if (carPos.z - previous.transform.TransformPoint(previous.connectionPoint).z < 0)
                 {
+                    if (next != null)
+                        Destroy(next.gameObject);
                     next = current;
                     current = previous;
                     previous = null;

@@ -70,6 +70,8 @@ namespace UnityEngine
             this.routine = routine;
         }
 
+        internal bool WaitsOnOperation => wait is AsyncOperation;
+
         /// <summary>
         /// Whether what it yielded is over; never in the frame it was yielded.
         /// </summary>

@@ -51,6 +51,14 @@ namespace UnityEngine
                 run?.Invoke();
                 op.Complete();
             }
+            // As Unity: a routine waiting on a finished load goes on at once, before the loaded scene's Start.
+            for (int i = 0, n = Routines.Count; i < n; i++)
+            {
+                if (!Routines[i].done && Routines[i].WaitsOnOperation && Routines[i].Ready())
+                {
+                    Routines[i].Advance();
+                }
+            }
             RunStarts();
             for (fixedTime += Time.scaledDelta; fixedTime >= Time.fixedDeltaTime - 1e-6; fixedTime -= Time.fixedDeltaTime)
             {
