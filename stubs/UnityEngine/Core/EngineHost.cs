@@ -260,12 +260,7 @@ namespace UnityEngine
             }
             if (o is GameObject go)
             {
-                ForTree(go, g =>
-                {
-                    g.dying = true;
-                    g.components.ForEach(c => c.dying = true);
-                });
-                SyncTree(go);
+                Disable(go);
                 ForTree(go, g => Array.ForEach(g.components.ToArray(), c => Message(c as MonoBehaviour, Msg.OnDestroy)));
                 go.transform.parentT?.children.Remove(go.transform);
                 ForTree(go, g =>
@@ -290,6 +285,19 @@ namespace UnityEngine
             {
                 o.destroyed = true;
             }
+        }
+
+        /// <summary>
+        /// The first half of destroying a GameObject: it and its children are disabled (OnDisable).
+        /// </summary>
+        internal static void Disable(GameObject go)
+        {
+            ForTree(go, g =>
+            {
+                g.dying = true;
+                g.components.ForEach(c => c.dying = true);
+            });
+            SyncTree(go);
         }
 
         static void ForTree(GameObject go, Action<GameObject> action)

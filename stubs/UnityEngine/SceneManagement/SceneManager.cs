@@ -1,6 +1,7 @@
 // Stand-in for Unity's SceneManager, Scene and LoadSceneMode (UnityEngine.SceneManagement): scenes the host registers by name.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.SceneManagement
 {
@@ -165,13 +166,10 @@ namespace UnityEngine.SceneManagement
             {
                 return;
             }
-            foreach (var go in EngineHost.Objects.ToArray())
-            {
-                if (go.transform.parentT is null && go.ownScene == scene)
-                {
-                    EngineHost.Kill(go);
-                }
-            }
+            var roots = EngineHost.Objects.Where(go => go.transform.parentT is null && go.ownScene == scene).ToArray();
+            // As Unity unloads a scene: every object is disabled first, then all are destroyed.
+            Array.ForEach(roots, EngineHost.Disable);
+            Array.ForEach(roots, EngineHost.Kill);
             scene.loaded = false;
             if (active == scene)
             {
