@@ -22,12 +22,16 @@ public class Host
     Dictionary<string, bool> panels = new Dictionary<string, bool>();
     readonly Dictionary<Animator, int> triggersSeen = new Dictionary<Animator, int>();
     string sceneList = "";
+    static Action<string> logged;
 
     /// <summary>Starts the game: builds the assets and scenes, loads the boot scene and lets it settle.</summary>
     public Host()
     {
         EngineHost.Reset();
-        Debug.Logged += logLines.Add;
+        // One game runs at a time: the last launch's log listener goes with it.
+        Debug.Logged -= logged;
+        logged = logLines.Add;
+        Debug.Logged += logged;
         GameAssets.Build();
         BootSceneBuilder.Register(this);
         GarageSceneBuilder.Register(this);
