@@ -65,7 +65,5 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled => isOn;
     }
 }

@@ -27,11 +27,6 @@ namespace UnityEngine
     public sealed class WaitForSecondsRealtime
     {
         internal readonly float seconds;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            seconds = time;
-        }
     }
 
     /// <summary>

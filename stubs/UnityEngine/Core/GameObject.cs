@@ -54,8 +54,6 @@ namespace UnityEngine
 
         public Scene scene => new Scene(transform.root.gameObject.ownScene);
 
-        public bool CompareTag(string tag) => this.tag == tag;
-
         public void SetActive(bool value)
         {
             if (active == value)

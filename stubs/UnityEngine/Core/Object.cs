@@ -1,4 +1,4 @@
-// Stand-in for Unity's Object (UnityEngine): name, Unity's null, Instantiate, Destroy, FindObjectOfType, DontDestroyOnLoad.
+// Stand-in for Unity's Object (UnityEngine): name, Unity's null, Instantiate, Destroy, FindObjectOfType(s).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,8 +32,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetInstanceID() => id;
-
         public override string ToString() => $"{name} ({GetType().FullName})";
 
         public override bool Equals(object other) => other is Object o ? this == o : other == null && !Alive(this);
@@ -52,9 +50,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
             => (T)Cloner.Clone(original, null, false, null, default);
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-            => (T)Cloner.Clone(original, parent, false, null, default);
 
         public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
             => (T)Cloner.Clone(original, parent, instantiateInWorldSpace, null, default);
@@ -120,24 +115,6 @@ namespace UnityEngine
                 }
             }
             return found.ToArray();
-        }
-
-        /// <summary>
-        /// Moves a root GameObject to the scene that is never unloaded.
-        /// </summary>
-        public static void DontDestroyOnLoad(Object target)
-        {
-            var go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go is null)
-            {
-                return;
-            }
-            if (go.transform.parentT is not null)
-            {
-                Console.Error.WriteLine("DontDestroyOnLoad only works for root GameObjects.");
-                return;
-            }
-            go.ownScene = SceneManager.DontDestroy;
         }
     }
 }

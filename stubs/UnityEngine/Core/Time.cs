@@ -22,10 +22,6 @@ namespace UnityEngine
 
         public static float time => (float)now;
 
-        public static float unscaledTime => (float)unscaledNow;
-
-        public static float realtimeSinceStartup => (float)unscaledNow;
-
         public static int frameCount { get; internal set; }
 
         internal static void Reset()

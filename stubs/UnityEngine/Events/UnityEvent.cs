@@ -41,16 +41,6 @@ namespace UnityEngine.Events
             Listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            Listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            Listeners.Clear();
-        }
-
         /// <summary>
         /// Calls the persistent calls whose target still exists, then the listeners in the order added;
         /// ones added meanwhile wait for the next Invoke.

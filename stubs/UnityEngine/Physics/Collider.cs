@@ -51,15 +51,6 @@ namespace UnityEngine
             }
         }
 
-        public Bounds bounds
-        {
-            get
-            {
-                UpdateShape();
-                return new Bounds(Center, Max - Min);
-            }
-        }
-
         public Vector3 ClosestPointOnBounds(Vector3 position)
         {
             UpdateShape();

@@ -7,11 +7,6 @@ namespace UnityEngine
     {
         [NonSerialized] private bool m_Playing;
 
-        public bool isPlaying
-        {
-            get { return m_Playing; }
-        }
-
         public bool Play()
         {
             m_Playing = true;

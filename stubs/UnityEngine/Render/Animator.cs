@@ -50,11 +50,5 @@ namespace UnityEngine
         {
             SetTriggers.Remove(name);
         }
-
-        /// <summary>Whether the trigger is set and not reset; with no state machine nothing consumes it.</summary>
-        public bool GetBool(string name)
-        {
-            return SetTriggers.Contains(name);
-        }
     }
 }

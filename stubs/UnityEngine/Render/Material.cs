@@ -13,15 +13,6 @@ namespace UnityEngine
             this.shader = shader;
         }
 
-        /// <summary>A copy of the source's shader, name and properties.</summary>
-        public Material(Material source)
-        {
-            shader = source.shader;
-            name = source.name;
-            m_Colors = new Dictionary<string, Color>(source.m_Colors);
-            m_Floats = new Dictionary<string, float>(source.m_Floats);
-        }
-
         public Shader shader { get; set; }
 
         /// <summary>The colour last set under this name; clear black if none was.</summary>

@@ -33,8 +33,6 @@ namespace UnityEngine.SceneManagement
         public string name => data?.name;
 
         public int buildIndex => data?.buildIndex ?? -1;
-
-        public bool isLoaded => data != null && data.loaded;
     }
 
     /// <summary>
@@ -45,7 +43,6 @@ namespace UnityEngine.SceneManagement
         static readonly List<(string name, Action build)> registered = new List<(string, Action)>();
         static readonly List<SceneData> loaded = new List<SceneData>();
         static SceneData active, building;
-        internal static readonly SceneData DontDestroy = new SceneData { name = "DontDestroyOnLoad", buildIndex = -1, loaded = true };
 
         /// <summary>
         /// The scene new objects go to: the one being built, else the active one.
