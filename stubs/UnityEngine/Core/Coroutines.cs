@@ -1,4 +1,4 @@
-// Stand-in for Unity's coroutine types (UnityEngine): Coroutine, YieldInstruction, WaitForSeconds(Realtime), AsyncOperation, ResourceRequest.
+// Stand-in for Unity's coroutine types (UnityEngine): Coroutine, YieldInstruction, WaitForSeconds, AsyncOperation, ResourceRequest.
 using System;
 using System.Collections;
 
@@ -19,14 +19,6 @@ namespace UnityEngine
         {
             this.seconds = seconds;
         }
-    }
-
-    /// <summary>
-    /// Waits for the given seconds of unscaled time.
-    /// </summary>
-    public sealed class WaitForSecondsRealtime
-    {
-        internal readonly float seconds;
     }
 
     /// <summary>
@@ -81,7 +73,6 @@ namespace UnityEngine
                 case Coroutine c: return c.done;
                 case AsyncOperation op: return op.isDone;
                 case WaitForSeconds _: return Time.now >= until;
-                case WaitForSecondsRealtime _: return Time.unscaledNow >= until;
                 default: return true;
             }
         }
@@ -119,10 +110,6 @@ namespace UnityEngine
             if (wait is WaitForSeconds s)
             {
                 until = Time.now + s.seconds;
-            }
-            else if (wait is WaitForSecondsRealtime r)
-            {
-                until = Time.unscaledNow + r.seconds;
             }
             else if (wait is IEnumerator nested)
             {

@@ -41,7 +41,6 @@ namespace UnityEngine
         {
             Time.frameCount++;
             Time.unscaledDeltaTime = dt;
-            Time.unscaledNow += dt;
             Time.scaledDelta = dt * Time.timeScale;
             Time.now += Time.scaledDelta;
             var pending = Pending.ToArray();

@@ -6,7 +6,7 @@ namespace UnityEngine
     /// </summary>
     public static class Time
     {
-        internal static double now, unscaledNow;
+        internal static double now;
         internal static float scaledDelta;
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            now = unscaledNow = 0;
+            now = 0;
             scaledDelta = unscaledDeltaTime = 0;
             fixedDeltaTime = 0.02f;
             timeScale = 1f;

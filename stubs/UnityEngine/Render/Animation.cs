@@ -1,15 +1,11 @@
-// Stand-in for Unity's legacy Animation (UnityEngine): play state only; there are no clips to sample.
-using System;
-
+// Stand-in for Unity's legacy Animation (UnityEngine): the calls the game makes; there are no clips to play or sample.
 namespace UnityEngine
 {
     public class Animation : Behaviour
     {
-        [NonSerialized] private bool m_Playing;
-
+        /// <summary>Starts the default clip; with no clips nothing moves.</summary>
         public bool Play()
         {
-            m_Playing = true;
             return true;
         }
 
