@@ -88,14 +88,21 @@ public static class Pickups
         return (top - half, top + half);
     }
 
-    /// <summary>Builds the pickup and stunt parts in the level scene being built.</summary>
-    public static void BuildLevelParts()
+    /// <summary>A stunt detector with the two flips and the distance stunts that the game reads.</summary>
+    public static StuntDetector NewStuntDetector()
     {
         var stunts = new GameObject("StuntDetector").AddComponent<StuntDetector>();
         stunts.FlipList = new List<StuntDetector.Flip> { new StuntDetector.Flip { StuntName = StuntEnum.BackFlip }, new StuntDetector.Flip { StuntName = StuntEnum.FrontFlip } };
         stunts.JumpProps = new StuntDetector.DistanceDependsStunts();
         stunts.WheelieProps = new StuntDetector.DistanceDependsStunts();
         stunts.StoppieProps = new StuntDetector.DistanceDependsStunts();
+        return stunts;
+    }
+
+    /// <summary>Builds the pickup and stunt parts in the level scene being built.</summary>
+    public static void BuildLevelParts()
+    {
+        var stunts = NewStuntDetector();
         Object.FindObjectsOfType<GameManager>().First(g => g.gameObject.scene.Equals(stunts.gameObject.scene)).StuntsDetector = stunts;
         var popup = Ui.Node(null, "StuntCanvas").AddComponent<StuntPopup>();
         popup.detector = stunts;

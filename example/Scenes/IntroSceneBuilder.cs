@@ -1,5 +1,4 @@
 // Builds in code what the scene file "IntroScene" held: the first launch's ride on track TrackNum, where IntroManager spawns its car.
-using System.Collections.Generic;
 using LevelScene;
 using UnityEngine;
 
@@ -30,11 +29,7 @@ public static class IntroSceneBuilder
         var loader = Tracks.Child(trackRoot, "Track", Vector3.zero).AddComponent<TrackSegmentsLoader>();
         loader.tracksPropsSO = Tracks.Props;
         manager.Set("trackRoot", trackRoot.AddComponent<TrackRoot>().Set("loaders", new[] { loader }));
-        var stunts = manager.StuntsDetector = new GameObject("StuntDetector").AddComponent<StuntDetector>();
-        stunts.FlipList = new List<StuntDetector.Flip> { new StuntDetector.Flip { StuntName = StuntEnum.BackFlip }, new StuntDetector.Flip { StuntName = StuntEnum.FrontFlip } };
-        stunts.JumpProps = new StuntDetector.DistanceDependsStunts();
-        stunts.WheelieProps = new StuntDetector.DistanceDependsStunts();
-        stunts.StoppieProps = new StuntDetector.DistanceDependsStunts();
+        manager.StuntsDetector = Pickups.NewStuntDetector();
 
         var panel = Ui.Node(Ui.Node(null, "IntroCanvas").transform, "IntroPanel").transform;
         var input = new GameObject("InputManager").AddComponent<InputManager>();
