@@ -111,16 +111,26 @@ public class Host
         Input.SetKey(key, false);
     }
 
-    /// <summary>Taps the active button of that name, as a player would; fails when none is on screen.</summary>
-    public void Tap(string buttonName)
+    /// <summary>Taps the button of that name on screen, as a player would; fails when none is there.</summary>
+    public void Tap(string buttonName) => Tap(Shown(buttonName), $"no '{buttonName}' button to tap here");
+
+    /// <summary>Taps a button, as a finger would; fails when it is not on screen or takes no taps.</summary>
+    public static void Tap(Button button, string whenNot = "that button is not on screen")
     {
-        var button = Find<Button>(buttonName);
-        if (button == null || !button.interactable)
+        if (button == null || !TakesTaps(button))
         {
-            throw new UsageException($"no '{buttonName}' button to tap here");
+            throw new UsageException(whenNot);
         }
         button.onClick.Invoke();
     }
+
+    /// <summary>The button of that name that is on screen and takes taps, or null.</summary>
+    public static Button Shown(string buttonName) => Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == buttonName && TakesTaps(b));
+
+    /// <summary>Active, interactable, and under no canvas group that blocks taps.</summary>
+    static bool TakesTaps(Button button) => button.gameObject.activeInHierarchy && button.interactable && Interactable(button.transform);
+
+    static bool Interactable(Transform t) => t == null || (t.GetComponent<CanvasGroup>() == null || t.GetComponent<CanvasGroup>().interactable) && Interactable(t.parent);
 
     /// <summary>The active component of that type on a GameObject of that name, or null.</summary>
     public static T Find<T>(string objectName) where T : Component =>

@@ -25,7 +25,7 @@ public static class GarageSceneBuilder
         host.Command("prev", "prev", a => { host.Tap("PrevButton"); host.Run(1); });
         host.Command("buy", "buy", a => host.Tap("BuyButton"));
         host.Command("rent", "rent", a => host.Tap("RentButton"));
-        host.Command("upgrade", "upgrade <Component>", a => Tap(Row(a).button));
+        host.Command("upgrade", "upgrade <Component>", a => Host.Tap(Row(a).button));
         host.Command("downgrade", "downgrade <Component>", a =>
         {
             var row = Row(a).transform;
@@ -34,7 +34,7 @@ public static class GarageSceneBuilder
             {
                 host.Tap("DowngradeToggle");
             }
-            Tap(down);
+            Host.Tap(down);
         });
         host.Command("accept", "accept", a => host.Tap("AcceptButton"));
         host.Command("reject", "reject", a => host.Tap("RejectButton"));
@@ -45,16 +45,6 @@ public static class GarageSceneBuilder
         host.Command("view", "view <Garage|Street>", a => host.Tap(Host.Member<View>(a) + "ViewButton"));
         host.Command("play", "play", a => { host.Tap("PlayButton"); host.Run(1); });
         host.Command("feedback", "feedback", a => host.Tap("FeedbackOkButton"));
-    }
-
-    /// <summary>Taps a button found on screen, as a finger would.</summary>
-    static void Tap(Button button)
-    {
-        if (button == null || !button.gameObject.activeInHierarchy || !button.interactable)
-        {
-            throw new UsageException("that button is not on screen");
-        }
-        button.onClick.Invoke();
     }
 
     /// <summary>The upgrade row on show for the component a command names.</summary>
@@ -74,11 +64,11 @@ public static class GarageSceneBuilder
         var button = slot.GetComponent<Button>();
         if (InventoryManager.Instance.selectedSlot != slot)
         {
-            Tap(button);
+            Host.Tap(button);
         }
         if (twice)
         {
-            Tap(button);
+            Host.Tap(button);
         }
     }
 

@@ -16,24 +16,17 @@ public static class LevelSceneBuilder
         EngineHost.RegisterScene(nameof(SceneNamesEnum.LevelScene), Build);
         host.Command("gas", "gas <seconds>", a => Hold(host, "GasButton", Host.Seconds(a)));
         host.Command("brake", "brake <seconds>", a => Hold(host, "BrakeButton", Host.Seconds(a)));
-        host.Command("pause", "pause", a => Tap("PauseButton"));
-        host.Command("continue", "continue", a => Tap("ContinueButton"));
-        host.Command("revive", "revive", a => Tap("ReviveButton"));
-        host.Command("restart", "restart", a => { Tap("RestartButton"); host.Run(1); });
-        host.Command("garage", "garage", a => { Tap("GarageButton"); host.Run(1); });
+        host.Command("pause", "pause", a => host.Tap("PauseButton"));
+        host.Command("continue", "continue", a => host.Tap("ContinueButton"));
+        host.Command("revive", "revive", a => host.Tap("ReviveButton"));
+        host.Command("restart", "restart", a => { host.Tap("RestartButton"); host.Run(1); });
+        host.Command("garage", "garage", a => { host.Tap("GarageButton"); host.Run(1); });
     }
-
-    /// <summary>The button of that name that is on screen and takes taps (its canvas groups too), or none.</summary>
-    static Button Shown(string name) => Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name && b.interactable && Interactable(b.transform));
-
-    static bool Interactable(Transform t) => t == null || (t.GetComponent<CanvasGroup>() == null || t.GetComponent<CanvasGroup>().interactable) && Interactable(t.parent);
-
-    static void Tap(string name) => (Shown(name) ?? throw new UsageException($"no '{name}' button to tap here")).onClick.Invoke();
 
     /// <summary>Holds a TouchButton down for the game time given, as a finger would.</summary>
     static void Hold(Host host, string name, float seconds)
     {
-        var button = (Shown(name) ?? throw new UsageException($"no '{name}' button to hold here")).GetComponent<TouchButton>();
+        var button = (Host.Shown(name) ?? throw new UsageException($"no '{name}' button to hold here")).GetComponent<TouchButton>();
         button.PressDown();
         host.Run(seconds);
         button.Release();
