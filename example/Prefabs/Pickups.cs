@@ -100,10 +100,10 @@ public static class Pickups
     }
 
     /// <summary>Builds the pickup and stunt parts in the level scene being built.</summary>
-    public static void BuildLevelParts()
+    public static void BuildLevelParts(GameManager manager)
     {
         var stunts = NewStuntDetector();
-        Object.FindObjectsOfType<GameManager>().First(g => g.gameObject.scene.Equals(stunts.gameObject.scene)).StuntsDetector = stunts;
+        manager.StuntsDetector = stunts;
         var popup = Ui.Node(null, "StuntCanvas").AddComponent<StuntPopup>();
         popup.detector = stunts;
         popup.bonus = Ui.Tmp(popup.transform, "StuntBonus");

@@ -100,7 +100,7 @@ public static class LevelSceneBuilder
         Ui.Button(ui.GameOverDialog, "GarageButton", ui.OnClickToGarage);
 
         new GameObject("LevelBuilder").AddComponent<LevelBuilder>();
-        Pickups.BuildLevelParts();
+        Pickups.BuildLevelParts(manager);
         WorldParts.BuildLevelCameras();
     }
 
