@@ -12,9 +12,7 @@ public class LevelTests
     /// <summary>A later launch on the save folder (the garage), the save changed as given, the garage commands, then Play.</summary>
     static Host Run(string dir = null, System.Action<DataController> change = null, params string[] garage)
     {
-        dir ??= Play.NewDataDir();
-        Play.Launch(dir);
-        var host = Play.Launch(dir);
+        var host = Play.InGarage(dir);
         change?.Invoke(DataController.Instance);
         foreach (var command in garage.Append("play"))
         {

@@ -10,9 +10,7 @@ public class PickupsTests
     /// <summary>A later launch, in the garage, with these perks equipped at level 1.</summary>
     static Host Garage(params EquipmentEnum[] perks)
     {
-        var dir = Play.NewDataDir();
-        Play.Launch(dir);
-        var host = Play.Launch(dir);
+        var host = Play.InGarage();
         foreach (var perk in perks)
         {
             var data = DataController.Instance.GetEquipmentData(perk);

@@ -20,4 +20,12 @@ public static class Play
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir ?? NewDataDir());
         return new Host();
     }
+
+    /// <summary>Launches twice on the folder: the first launch plays the intro, the second opens the garage.</summary>
+    public static Host InGarage(string dataDir = null)
+    {
+        dataDir ??= NewDataDir();
+        Launch(dataDir);
+        return Launch(dataDir);
+    }
 }

@@ -4,13 +4,6 @@ using Xunit;
 
 public class QuestTests
 {
-    /// <summary>A later launch on that folder: the garage with the Tractor on show.</summary>
-    static Host Garage(string dir)
-    {
-        Play.Launch(dir).Execute("quit");
-        return Play.Launch(dir);
-    }
-
     static AbstractQuest[] Quests(CarsEnum car = CarsEnum.Tractor) => QuestManager.Instance.GetQuestCollectionData(car);
 
     static T Quest<T>(CarsEnum car = CarsEnum.Tractor) where T : AbstractQuest => Quests(car).OfType<T>().Single();
@@ -21,7 +14,7 @@ public class QuestTests
     public void QuestsAdvanceInARunAreClaimedInTheGarageAndKeptOnTheNextLaunch()
     {
         var dir = Play.NewDataDir();
-        var host = Garage(dir);
+        var host = Play.InGarage(dir);
         host.Execute("play");
         host.Execute("gas 10");
         host.Execute("pause");
@@ -43,7 +36,7 @@ public class QuestTests
     public void AnUnlockedCarsQuestsLoadWithTheirSavedStateSortedAndALockedCarsDoNot()
     {
         var dir = Play.NewDataDir();
-        Garage(dir).Execute("quit");
+        Play.InGarage(dir).Execute("quit");
         int hash = 100 * ((int)CarsEnum.Tractor + 1);
         DataController.Instance.SetTasksData(new QuestData { Hash = hash + 1, State = TaskState.Ended, Progress = 200 });
         DataController.Instance.SetTasksData(new QuestData { Hash = hash + 4, State = TaskState.Ready, Progress = 40 });
@@ -67,7 +60,7 @@ public class QuestTests
     [Fact]
     public void PlayAndGarageEventsAdvanceEachKindUntilItsRewardWaits()
     {
-        Garage(Play.NewDataDir());
+        Play.InGarage();
         var m = QuestManager.Instance;
         m.OnAchieveDistance(150);
         m.OnAchieveDistance(120);
@@ -108,7 +101,7 @@ public class QuestTests
     [Fact]
     public void RentingAndBuyingACarAdvanceTheQuestsOfTheFirstCarShown()
     {
-        var host = Garage(Play.NewDataDir());
+        var host = Play.InGarage();
         DataController.Instance.CoinsProperty = 1150;
         host.Execute("next");
         host.Execute("rent");
@@ -126,7 +119,7 @@ public class QuestTests
     public void ClaimingPaysCoinsOrBlueprintsIntoTheSaveAndEndsTheQuestOnce()
     {
         var dir = Play.NewDataDir();
-        var host = Garage(dir);
+        var host = Play.InGarage(dir);
         Assert.Equal(new[] { "quest 1 has no reward waiting; usage: claim <n>" }, host.Execute("claim 1"));
         Assert.Equal(new[] { "give a quest number from 1 to 10; usage: claim <n>" }, host.Execute("claim 11"));
         QuestManager.Instance.OnAchieveDistance(200);
@@ -149,7 +142,7 @@ public class QuestTests
     public void ProgressIsSavedOnSwitchingCarsOnLeavingTheGarageAndAtGameOver()
     {
         var dir = Play.NewDataDir();
-        var host = Garage(dir);
+        var host = Play.InGarage(dir);
         QuestManager.Instance.OnCoinPickedUp(30);
         host.Execute("next");
         host.Execute("quit");

@@ -14,9 +14,7 @@ public class WorldTests
     /// <summary>A second launch on a new save folder (the first plays the intro), then Play in the garage.</summary>
     static Host Level(System.Action inGarage = null)
     {
-        var dir = Play.NewDataDir();
-        Play.Launch(dir).Execute("quit");
-        var host = Play.Launch(dir);
+        var host = Play.InGarage();
         inGarage?.Invoke();
         host.Execute("play");
         return host;
