@@ -81,6 +81,18 @@ public class DataController : MonoBehaviour
         File.WriteAllText(SavePath, JsonUtility.ToJson(data));
     }
 
+    /// <summary>
+    /// The game ends: the active car's quest progress goes into the save, and the save is written.
+    /// </summary>
+    private void OnApplicationQuit()
+    {
+        if (QuestManager.Instance != null)
+        {
+            QuestManager.Instance.SaveTasksData();
+        }
+        SaveGameData();
+    }
+
     #region Cars
 
     public CarProperties GetCarProperties(CarsEnum type)

@@ -198,7 +198,7 @@ public class SceneController : MonoBehaviour
         while (!Mathf.Approximately(FaderCanvasGroup.alpha, finalAlpha))
         {
             FaderCanvasGroup.alpha = Mathf.MoveTowards(FaderCanvasGroup.alpha, finalAlpha,
-                fadeSpeed * Time.deltaTime);
+                fadeSpeed * Time.unscaledDeltaTime);
             yield return null;
         }
         isFading = false;

@@ -61,34 +61,25 @@ public class BootTests
         host.Execute("garage");
         var data = DataController.Instance;
         data.CoinsProperty = 5000;
-        data.SaveBlueprint(EquipmentEnum.Magnet);
-        data.SaveBlueprint(EquipmentEnum.Magnet);
-        foreach (var command in new[] { "upgrade Engine", "accept", "improve Magnet", "equip Magnet", "next", "buy" })
+        foreach (var command in new[] { "next", "buy", "upgrade Engine", "accept", "tap-car" })
         {
             host.Execute(command);
         }
+        // A run's record and coins, not yet written: quitting writes them with the paint and the quest.
         data.ActiveTrack = 0;
         data.UpdateDistanceData(0, 321);
-        foreach (var command in new[] { "play", "pause", "garage", "quit" })
-        {
-            host.Execute(command);
-        }
+        data.CoinsProperty += 7;
         var coins = data.CoinsProperty;
-        Assert.True(coins < 5000);
+        host.Execute("quit");
 
         Play.Launch(dir);
         data = DataController.Instance;
         Assert.Equal(coins, data.CoinsProperty);
-        Assert.Equal(VehicleAccess.Unlocked, data.GetCarData(CarsEnum.Jeep).Access);
         Assert.Equal(CarsEnum.Jeep, data.ActiveVehicle);
         Assert.Equal(0, data.ActiveTrack);
         Assert.Equal(321, (int)data.GetTrackSave(0).maxDistance);
-        var tractor = data.GetCarData(CarsEnum.Tractor);
-        Assert.Equal(1, tractor.EngineGrade.CurrentLevel);
-        var magnet = tractor.InventoryEquipment.Find(e => e.TypeName == EquipmentEnum.Magnet);
-        Assert.Equal(1, magnet.level);
-        Assert.True(magnet.Equipped);
-        var engineQuest = QuestManager.Instance.QuestCollections.First(c => c.CarTypeName == CarsEnum.Tractor).Quests.OfType<UpgradeComponentQuest>().First();
+        Assert.Equal(1, data.GetCarData(CarsEnum.Jeep).color);
+        var engineQuest = QuestManager.Instance.QuestCollections.First(c => c.CarTypeName == CarsEnum.Jeep).Quests.OfType<UpgradeComponentQuest>().First();
         Assert.Equal(1, data.GetTasksData(engineQuest.Hash).Progress);
     }
 

@@ -248,6 +248,10 @@ public class LevelTests
         Assert.Equal(1, Time.timeScale);
         Assert.InRange(GameManager.Instance.distance, 0, 5);
         Assert.Equal(1, Gauges.GetFuelAmount());
+
+        host.Execute("pause");
+        host.Execute("quit");
+        Assert.True(host.Quit);
     }
 
     [Fact]

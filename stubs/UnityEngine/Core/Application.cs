@@ -1,4 +1,4 @@
-// Stand-in for Unity's Application (UnityEngine): data path, frame rate, OpenURL and Quit recorded for the host.
+// Stand-in for Unity's Application (UnityEngine): data path, frame rate, OpenURL recorded for the host, Quit sends OnApplicationQuit and ends the host loop.
 using System;
 using System.IO;
 
@@ -31,6 +31,6 @@ namespace UnityEngine
 
         public static void OpenURL(string url) => EngineHost.LastOpenedUrl = url;
 
-        public static void Quit() => EngineHost.QuitRequested = true;
+        public static void Quit() => EngineHost.Quit();
     }
 }

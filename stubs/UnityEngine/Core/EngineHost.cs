@@ -12,7 +12,7 @@ namespace UnityEngine
     /// </summary>
     public static class EngineHost
     {
-        enum Msg { Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy }
+        enum Msg { Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy, OnApplicationQuit }
 
         /// <summary>
         /// Exceptions thrown by game methods; each is also written to the console and the frame goes on.
@@ -117,6 +117,15 @@ namespace UnityEngine
         /// The root of a prefab: it and what is put under it stay out of every scene and never run; clones do.
         /// </summary>
         public static GameObject Prefab(string name) => new GameObject(name) { isAsset = true, ownScene = null };
+
+        /// <summary>
+        /// Ends the game: the live scripts get OnApplicationQuit, then the host stops stepping.
+        /// </summary>
+        internal static void Quit()
+        {
+            Broadcast(Msg.OnApplicationQuit);
+            QuitRequested = true;
+        }
 
         /// <summary>
         /// Destroys every object and scene and clears scenes, resources, time and the records (for tests).
