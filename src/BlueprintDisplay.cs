@@ -2,7 +2,7 @@ using TMPro;
 using UnityEngine;
 
 /// <summary>
-/// Shows the amount from the latest blueprint pickup, not a running total.
+/// Shows the blueprints picked up this run.
 /// </summary>
 public class BlueprintDisplay : MonoBehaviour
 {
@@ -15,6 +15,6 @@ public class BlueprintDisplay : MonoBehaviour
 
     private void OnPickedUp(EquipmentEnum blueprint, int value)
     {
-        BlueprintText.text = value.ToString();
+        BlueprintText.text = GameManager.Instance.BlueprintsPickedUp.ToString();
     }
 }

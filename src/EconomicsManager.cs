@@ -286,8 +286,8 @@ public class EconomicsManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The dictionary and counters are updated before BluePrintPickedUpEvent fires, so handlers see
-    /// the new totals.
+    /// The dictionary and counters, the run's GameManager.BlueprintsPickedUp too, are updated before
+    /// BluePrintPickedUpEvent fires, so handlers see the new totals.
     /// </summary>
     public void AddBlueprint(int value)
     {
@@ -295,11 +295,11 @@ public class EconomicsManager : MonoBehaviour
         DataController.Instance?.SaveBlueprint(item);
         AddBlueprintToDictionary(item, value);
         DataController.Instance.BlueprintsProperty += value;
-        BluePrintPickedUpEvent?.Invoke(item, value);
         if (GameManager.Instance != null)
         {
             GameManager.Instance.BlueprintsPickedUp++;
         }
+        BluePrintPickedUpEvent?.Invoke(item, value);
         if (InventoryManager.Instance != null)
         {
             InventoryManager.Instance.RefreshInventory();

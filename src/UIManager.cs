@@ -61,7 +61,7 @@ public class UIManager : MonoBehaviour
         GameManager.Instance.UpdateDistanceData();
         HideInGameUI();
         ShowGameOverDialog();
-        GameOverDialog.GetComponent<GameOverDialog>().UpdateGameOver(gameOverCase);
+        GameOverDialog.GetComponent<GameOverDialog>().UpdateGameOver(gameOverCase, startCoinsCount);
         // Clears the opposite trigger so a pending hide cannot play after the show.
         animator.ResetTrigger("hide_game_over");
         animator.SetTrigger("show_game_over");

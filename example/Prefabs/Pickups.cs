@@ -1,9 +1,7 @@
 // The pickups of the level: items laid on the track's segments, and the level's pickup and stunt parts.
 using System.Collections.Generic;
 using System.Linq;
-using GameToolkit.Localization;
 using ScriptableObjects;
-using TMPro;
 using UnityEngine;
 
 public static class Pickups
@@ -105,7 +103,6 @@ public static class Pickups
         var stunts = NewStuntDetector();
         manager.StuntsDetector = stunts;
         var popup = Ui.Node(null, "StuntCanvas").AddComponent<StuntPopup>();
-        popup.detector = stunts;
         popup.bonus = Ui.Tmp(popup.transform, "StuntBonus");
         popup.bonusText = GameAssets.Text("Stunt bonus {0}");
         var texts = new[]
@@ -142,35 +139,4 @@ public static class Pickups
         dispenser.BluePrintSpawnChance = 0.15f;
         dispenser.BlueprintSpawnFrom = 8;
     }
-}
-
-/// <summary>
-/// The scene's stunt pop-ups: each stunt's text with its last distance or flip count, and the run's
-/// stunt bonus.
-/// </summary>
-public class StuntPopup : MonoBehaviour
-{
-    public StuntDetector detector;
-    public TextMeshProUGUI bonus;
-    public LocalizedText bonusText;
-    /// <summary>The label of each stunt, by the detector's text for it.</summary>
-    public Dictionary<LocalizedText, TextMeshProUGUI> labels = new Dictionary<LocalizedText, TextMeshProUGUI>();
-
-    void Start()
-    {
-        detector.JumpDetectEvent += OnDistance;
-        detector.WheelieDetectEvent += OnDistance;
-        detector.StoppieDetectEvent += OnDistance;
-        detector.FlipDoneEvent += (flip, text) => labels[text].text = string.Format(text.Value, flip.Count);
-    }
-
-    void OnDistance(StuntDetector.DistanceDependsStunts props, LocalizedText text)
-    {
-        if (props.Distance > 0)
-        {
-            labels[text].text = string.Format(text.Value, props.Distance);
-        }
-    }
-
-    void LateUpdate() => bonus.text = string.Format(bonusText.Value, EconomicsManager.Instance.GetStuntsBonus());
 }

@@ -94,7 +94,11 @@ public static class LevelSceneBuilder
         {
             cases.Add(new GameOverDialog.CaseText { gameOverCase = reason, text = GameAssets.Text(text) });
         }
-        ui.GameOverDialog.gameObject.AddComponent<GameOverDialog>().Set("reason", Ui.Tmp(ui.GameOverDialog, "Reason")).Set("caseTexts", cases);
+        var dialog = ui.GameOverDialog.gameObject.AddComponent<GameOverDialog>().Set("reason", Ui.Tmp(ui.GameOverDialog, "Reason")).Set("caseTexts", cases);
+        foreach (var (field, name) in new[] { ("distance", "Distance"), ("coins", "Coins"), ("blueprints", "Blueprints"), ("stuntsBonus", "StuntBonus") })
+        {
+            dialog.Set(field, Ui.Tmp(ui.GameOverDialog, name));
+        }
         Ui.Button(ui.GameOverDialog, "ReviveButton", ui.OnClickReviveBtn);
         Ui.Button(ui.GameOverDialog, "RestartButton", ui.OnClickRestartBtn);
         Ui.Button(ui.GameOverDialog, "GarageButton", ui.OnClickToGarage);

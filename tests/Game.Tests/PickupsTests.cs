@@ -75,7 +75,7 @@ public class PickupsTests
         int blueprints = Points.Count(p => p.SpawnedObjDetails.IsPickedUp && p.ItemTypeEnum == ConsumableItemsEnum.Blueprint);
         Assert.True(blueprints >= 1);
         Assert.Equal(parts + blueprints, Parts());
-        Assert.Contains("LevelCanvas/InGamePanel/Blueprints: 1", lines);
+        Assert.Contains($"LevelCanvas/InGamePanel/Blueprints: {blueprints}", lines);
         Assert.Equal(coins + PickedCoins(), DataController.Instance.CoinsProperty);
         Assert.All(Points.Where(p => p.transform.position.z < CarZ - 5 && p.transform.position.y > 4), p => Assert.True(p.SpawnedObjDetails.IsPickedUp));
     }
@@ -105,6 +105,7 @@ public class PickupsTests
         Assert.True(lines.Contains("StuntCanvas/FrontFlip: Front flip x1"), string.Join("\n", lines));
         Assert.Equal(StuntEnum.FrontFlip, GameManager.Instance.StuntsDetector.SavedFlips.Single().StuntName);
 
+        int coins = DataController.Instance.CoinsProperty;
         host.Execute("restart");
         int nitros = 0;
         GameManager.Instance.CurrentVehicleProperties.Equipment.EnableNitroEvent += duration => nitros++;
@@ -119,26 +120,17 @@ public class PickupsTests
         int bonus = Bonus(1);
         Assert.Equal(bonus, EconomicsManager.Instance.GetStuntsBonus());
         Assert.Contains($"StuntCanvas/StuntBonus: Stunt bonus {bonus}", lines);
-    }
 
-    [Fact]
-    public void EveryLandedFlipCountsForTheStuntBonus()
-    {
-        var host = Garage();
-        host.Execute("play");
+        // Game over pays the bonus; after a revive, one more landed flip, and the next game over pays only what came since.
+        Assert.Contains($"LevelCanvas/GameOverDialog/StuntBonus: {bonus}", host.Execute("wait 20"));
+        Assert.Equal(coins + PickedCoins() + bonus, DataController.Instance.CoinsProperty);
+        host.Execute("revive");
         var rb = GameManager.Instance.CurrentVehicleProperties.ActiveVehicleController.vehicleRigidbody;
-        for (int i = 0; i < 2; i++)
-        {
-            rb.transform.position += Vector3.up * 20;
-            rb.velocity = Vector3.zero;
-            rb.angularVelocity = new Vector3(-7, 0, 0);
-            host.Run(1);
-            rb.angularVelocity = Vector3.zero;
-            rb.transform.rotation = Quaternion.identity;
-            host.Execute("wait 3");
-        }
-        var stunts = GameManager.Instance.StuntsDetector;
-        Assert.Equal(new[] { 1, 1 }, stunts.SavedFlips.Select(f => f.Count));
-        Assert.Equal(Bonus(2), EconomicsManager.Instance.GetStuntsBonus());
+        rb.transform.position += Vector3.up * 20;
+        rb.angularVelocity = new Vector3(-7, 0, 0);
+        host.Run(1);
+        rb.angularVelocity = Vector3.zero;
+        rb.transform.rotation = Quaternion.identity;
+        Assert.Contains($"LevelCanvas/GameOverDialog/StuntBonus: {Bonus(2) - bonus}", host.Execute("wait 20"));
     }
 }
