@@ -193,12 +193,14 @@ public class LevelTests
         var host = Run(dir, data => data.CoinsProperty = 1000, "next", "rent");
         Assert.Equal(CarsEnum.Jeep, GameManager.Instance.Spawner.carType);
         Assert.False(Label("BestDistance").gameObject.activeSelf);
-        host.Execute("gas 2");
-        host.Execute("brake 2");
-        UntilOver(host);
+        var lines = host.Execute("gas 2").Concat(host.Execute("brake 2")).Concat(UntilOver(host)).ToList();
         int best = Track.maxDistance;
         Assert.InRange(best, 40, 200);
         Assert.Equal(best, Track.lastDistance);
+        // The dialog's results: metres, coins (1000 less the rent when the run began) and blueprints picked up, no stunt bonus.
+        int coins = DataController.Instance.CoinsProperty - 1000 + DataController.Instance.GetCurrentCarProperties().RentPrice;
+        var results = new[] { $"Distance: {best}", $"Coins: {coins}", $"Blueprints: {GameManager.Instance.BlueprintsPickedUp}", "StuntBonus: 0" };
+        Assert.Superset(results.Select(l => "LevelCanvas/GameOverDialog/" + l).ToHashSet(), lines.ToHashSet());
         Assert.True(Object.FindObjectOfType<NewHighscoreEffects>().GetComponentInChildren<ParticleSystem>().isPlaying);
         Assert.Equal(VehicleAccess.Locked, DataController.Instance.GetCarData(CarsEnum.Jeep).Access);
 
