@@ -20,6 +20,7 @@ public class Host
     readonly List<string> printed = new List<string>();
     Dictionary<string, string> labels = new Dictionary<string, string>();
     Dictionary<string, bool> panels = new Dictionary<string, bool>();
+    Dictionary<string, int> gauges = new Dictionary<string, int>();
     readonly Dictionary<Animator, int> triggersSeen = new Dictionary<Animator, int>();
     string sceneList = "";
     static Action<string> logged;
@@ -156,7 +157,7 @@ public class Host
         return value;
     }
 
-    /// <summary>The scenes loaded, the labels whose text changed, the panels opened or closed, and the log lines since last time.</summary>
+    /// <summary>The scenes loaded, the labels whose text changed, the gauges that moved, the panels opened or closed, and the log lines since last time.</summary>
     public List<string> Changes()
     {
         var output = new List<string>();
@@ -201,6 +202,14 @@ public class Host
             }
         }
         labels = nowLabels;
+        // A filled image (a gauge) whose fill crossed a tenth, in tenths rounded up.
+        var nowGauges = new Dictionary<string, int>();
+        foreach (var image in Object.FindObjectsOfType<Image>())
+        {
+            nowGauges[Path(image.transform)] = (int)Math.Ceiling(image.fillAmount * 10) * 10;
+        }
+        output.AddRange(nowGauges.Where(g => gauges.TryGetValue(g.Key, out var was) && was != g.Value).Select(g => $"{g.Key}: {g.Value}%"));
+        gauges = nowGauges;
         // Animations started: an Animator's triggers fired since last time (a shake, a car driving in).
         foreach (var animator in Object.FindObjectsOfType<Animator>())
         {

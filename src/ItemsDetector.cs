@@ -47,6 +47,7 @@ public class ItemsDetector : MonoBehaviour
             case ConsumableItemsEnum.Nitro:
                 other.gameObject.SetActive(false);
                 SetObjDetails(item);
+                equipment.EnableNitro(item.Value);
                 if (ItemDetectEvent != null)
                     ItemDetectEvent(item.ItemTypeEnum);
                 break;

@@ -80,6 +80,7 @@ public static class LevelSceneBuilder
         coins.gameObject.AddComponent<CoinDisplay>().CoinText = coins;
         var blueprints = Ui.Tmp(inGame, "Blueprints");
         blueprints.gameObject.AddComponent<BlueprintDisplay>().BlueprintText = blueprints;
+        inGame.gameObject.AddComponent<FuelNitroGauges>().Set("fuelGauge", Ui.Add<Image>(inGame, "FuelGauge")).Set("nitroGauge", Ui.Add<Image>(inGame, "NitroGauge"));
         var input = new GameObject("InputManager").AddComponent<InputManager>();
         input.Set("accelBtn", Ui.Button(inGame, "GasButton", null).gameObject.AddComponent<TouchButton>());
         input.Set("brakeBtn", Ui.Button(inGame, "BrakeButton", null).gameObject.AddComponent<TouchButton>());

@@ -114,6 +114,7 @@ public class LevelTests
         Assert.Equal($"{target.Progress.Max - metres} m to the target", Label("DistanceToTarget").text);
         // 1 s at full throttle burns 2, the quarter second after it 0.25, of 20.
         Assert.Equal((20 - 2.25f) / 20, Gauges.GetFuelAmount(), 2);
+        Assert.Contains("LevelCanvas/InGamePanel/FuelGauge: 90%", lines);
         Assert.Equal(0, Gauges.GetNitroAmount());
 
         float speed = Body.velocity.z;

@@ -49,13 +49,11 @@ public class PickupsTests
 
         var picked = new List<ConsumableItemsEnum>();
         float fuelAtJerrycan = 0;
-        int nitros = 0;
         car.CurrentCar.GetComponent<ItemsDetector>().ItemDetectEvent += type =>
         {
             picked.Add(type);
             fuelAtJerrycan = type == ConsumableItemsEnum.Jerrycan ? car.ActiveVehicleController.fuel.Amount / car.ActiveVehicleController.fuel.MaxAmount : fuelAtJerrycan;
         };
-        car.Equipment.EnableNitroEvent += duration => nitros++;
         var lines = new List<string>();
         for (int i = 0; i < 8; i++)
         {
@@ -71,7 +69,7 @@ public class PickupsTests
         Assert.Equal(Pickups.Items.itemsColors[picked.Last()], effect.main.startColor.color);
         Assert.Equal(1, fuelAtJerrycan);
         Assert.Equal(1, picked.Count(t => t == ConsumableItemsEnum.Nitro));
-        Assert.Equal(1, nitros);
+        Assert.Contains(lines, l => l.StartsWith("LevelCanvas/InGamePanel/NitroGauge: "));
         int blueprints = Points.Count(p => p.SpawnedObjDetails.IsPickedUp && p.ItemTypeEnum == ConsumableItemsEnum.Blueprint);
         Assert.True(blueprints >= 1);
         Assert.Equal(parts + blueprints, Parts());
