@@ -40,7 +40,8 @@ public static class WorldParts
         {
             Child(rocks, "Rock" + i, new Vector3(i % 2, 0.5f, 3 * i), Box(new Vector3(1 + i * 0.2f, 1, 1)), stone);
         }
-        Child(rocks, "Flower", new Vector3(1, 0.3f, 5), Box(new Vector3(0.3f, 0.6f, 0.3f)), new Material(Shader.Find("World/Petal")));
+        // Beside the rocks, not under them: the merge moves its root, and what it did not merge, to the origin.
+        Child(segment, "Flower", new Vector3(-8, 0.3f, 40), Box(new Vector3(0.3f, 0.6f, 0.3f)), new Material(Shader.Find("World/Petal")));
         rocks.AddComponent<MeshOptimizer>();
 
         Surface<MeshDeformableWater>(segment, "Water", 50, WaterLevel, 12).density = 150;

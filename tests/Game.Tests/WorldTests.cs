@@ -61,11 +61,11 @@ public class WorldTests
         Assert.Equal(style.fogStraight, Shader.GetGlobalFloat("_FogStrength"));
         Assert.Equal(style.colorBoxRotation, Shader.GetGlobalFloat("_Rotation"));
 
-        // The rocks of one material became one mesh where they stood; the flower of another stayed apart.
+        // The rocks of one material became one mesh where they stood; the flower beside them stayed where it was built.
         var rocks = Object.FindObjectOfType<MeshOptimizer>();
         var sources = Under<MeshRenderer>(rocks, "Rock");
         Assert.All(sources, r => Assert.False(r.gameObject.activeSelf));
-        Assert.True(Under<MeshRenderer>(rocks, "Flower").Single().gameObject.activeSelf);
+        Assert.Equal(new Vector3(-8, 0.3f, 40), Near<Transform>("Flower", 40).position);
         var merged = rocks.GetComponent<MeshRenderer>();
         Assert.Equal(32, rocks.GetComponent<MeshFilter>().sharedMesh.vertexCount);
         Assert.True(merged.enabled && merged.isPartOfStaticBatch);
