@@ -1,8 +1,9 @@
-// Makes in code each car's quest collection (what the quest asset files held), and the quest list
-// that a player opens to see the active car's quests and claim a finished one's reward.
+// Makes in code each car's quest collection (what the quest asset files held), and places the game's
+// quest list, which a player opens to see the active car's quests and claim a finished one's reward.
 using System;
+using System.Linq;
+using TMPro;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static class QuestAssets
@@ -48,62 +49,30 @@ public static class QuestAssets
         return quest;
     }
 
-    /// <summary>The quest list's commands: `quests` shows it, `claim n` taps quest n's claim button.</summary>
+    /// <summary>The quest list's commands: `quests` opens or closes it, `claim n` taps quest n's claim button.</summary>
     public static void Register(Host host)
     {
-        host.Command("quests", "quests", a =>
-        {
-            var quests = ShowList();
-            host.Print($"{DataController.Instance.ActiveVehicle} ({DataController.Instance.GetCarData().Access}) quests:");
-            for (int i = 0; i < quests.Length; i++)
-            {
-                host.Print(Row(quests, i));
-            }
-        });
-        host.Command("claim", "claim <n>", a =>
-        {
-            var quests = ShowList();
-            if (a.Length != 1 || !int.TryParse(a[0], out var n) || n < 1 || n > quests.Length)
-            {
-                throw new UsageException($"give a quest number from 1 to {quests.Length}");
-            }
-            if (quests[n - 1].State != TaskState.RewardAwaits)
-            {
-                throw new UsageException($"quest {n} has no reward waiting");
-            }
-            host.Tap($"Claim{n}");
-            host.Print(Row(quests, n - 1));
-        });
+        host.Command("quests", "quests", a => host.Tap("QuestsButton"));
+        host.Command("claim", "claim <n>", a => host.Tap("Claim" + string.Concat(a)));
     }
 
-    static string Row(AbstractQuest[] quests, int i)
+    /// <summary>The quest list a scene holds, closed, with a row and a claim button per quest, and the toggle that opens and closes it.</summary>
+    public static void PlaceList(Transform canvas)
     {
-        var q = quests[i];
-        var reward = string.Join(", ", Array.ConvertAll(q.Rewards, r => $"{r.value} {(r.currency == DummyCurrencyType.Soft ? "coin" : r.currency.ToString().ToLower())}{(r.value == 1 ? "" : "s")}"));
-        return $"{i + 1}. {q.Description.Value}: {q.Progress.Current}/{q.Progress.Max}, {(q.State == TaskState.RewardAwaits ? "reward waiting" : q.State == TaskState.Ended ? "claimed" : "in progress")}, reward {reward}";
-    }
-
-    /// <summary>The active car's quests, in the quest list on screen (opened when not yet there): a claim button each, live while its reward waits.</summary>
-    static AbstractQuest[] ShowList()
-    {
-        if (QuestManager.Instance == null || SceneManager.GetActiveScene().name == nameof(SceneNamesEnum.IntroScene))
+        var panel = Ui.Node(canvas, "QuestListPanel");
+        panel.SetActive(false);
+        var list = panel.AddComponent<QuestList>();
+        var rows = new TextMeshProUGUI[QuestManager.Instance.QuestCollections.Max(c => c.Quests.Length)];
+        var claims = new Button[rows.Length];
+        for (int i = 0; i < rows.Length; i++)
         {
-            throw new UsageException("no quest list here");
+            int row = i;
+            rows[i] = Ui.Tmp(panel.transform, $"Quest{i + 1}");
+            claims[i] = Ui.Button(rows[i].transform, $"Claim{i + 1}", () => list.OnClickClaim(row));
         }
-        var quests = QuestManager.Instance.GetQuestCollectionData();
-        if (Host.Find<RectTransform>("QuestListPanel") == null)
-        {
-            var panel = Ui.Node(null, "QuestListPanel").transform;
-            for (int i = 0; i < quests.Length; i++)
-            {
-                int n = i;
-                Ui.Button(panel, $"Claim{i + 1}", () => QuestManager.Instance.GetQuestCollectionData()[n].PayReward());
-            }
-        }
-        for (int i = 0; i < quests.Length; i++)
-        {
-            Host.Find<Button>($"Claim{i + 1}").interactable = quests[i].State == TaskState.RewardAwaits;
-        }
-        return quests;
+        list.Set("rowFormat", GameAssets.Text("{0}: {1}/{2}, {3}, reward {4}")).Set("rows", rows).Set("claimButtons", claims)
+            .Set("stateTexts", new[] { "in progress", "in progress", "reward waiting", "claimed" }.Select(GameAssets.Text).ToArray())
+            .Set("rewardTexts", new[] { "{0} coins", "{0} blueprints", "{0} gems" }.Select(GameAssets.Text).ToArray());
+        Ui.Button(canvas, "QuestsButton", () => panel.SetActive(!panel.activeSelf));
     }
 }

@@ -191,6 +191,7 @@ public static class GarageSceneBuilder
         loader.SceneName = SceneNamesEnum.LevelScene;
         loader.Set("carSwitcher", switcher).Set("startTitle", title).Set("startButton", play.GetComponent<Image>());
 
+        QuestAssets.PlaceList(canvas);
         var garageUI = Ui.Add<GarageUI>(canvas, "GarageUI");
         var inventory = Ui.Node(canvas, "Inventory");
         var manager = inventory.AddComponent<InventoryManager>();

@@ -100,6 +100,7 @@ public static class LevelSceneBuilder
         Ui.Button(ui.GameOverDialog, "RestartButton", ui.OnClickRestartBtn);
         Ui.Button(ui.GameOverDialog, "GarageButton", ui.OnClickToGarage);
 
+        QuestAssets.PlaceList(canvas.transform);
         new GameObject("LevelBuilder").AddComponent<LevelBuilder>();
         Pickups.BuildLevelParts(manager);
         WorldParts.BuildLevelCameras();

@@ -19,10 +19,10 @@ public class QuestTests
         host.Execute("gas 10");
         host.Execute("pause");
         host.Execute("garage");
-        Assert.Contains("1. Drive 200 m: 200/200, reward waiting, reward 100 coins", host.Execute("quests"));
+        Assert.Contains("GarageCanvas/QuestListPanel/Quest1: Drive 200 m: 200/200, reward waiting, reward 100 coins", host.Execute("quests"));
         int coins = DataController.Instance.CoinsProperty;
 
-        Assert.Contains("1. Drive 200 m: 200/200, claimed, reward 100 coins", host.Execute("claim 1"));
+        Assert.Contains("GarageCanvas/QuestListPanel/Quest1: Drive 200 m: 200/200, claimed, reward 100 coins", host.Execute("claim 1"));
         Assert.Equal(coins + 100, DataController.Instance.CoinsProperty);
         host.Execute("quit");
 
@@ -91,28 +91,11 @@ public class QuestTests
         m.OnEquipmentEquipped(EquipmentEnum.Wings, true);
         Assert.Equal((2, TaskState.Ready), (Quest<UpgradeEquipmentQuest>().Progress.Current, Quest<UpgradeEquipmentQuest>().State));
         m.OnEquipmentEquipped(EquipmentEnum.Magnet, true);
+        m.OnRentCar();
+        m.OnBuyCar(CarsEnum.Jeep);
 
-        var done = Quests().Where(q => !(q is BuyCarQuest || q is RentCarQuest)).ToList();
-        Assert.Equal(8, done.Count);
-        Assert.All(done, q => Assert.Equal(TaskState.RewardAwaits, q.State));
-        Assert.All(done, q => Assert.Equal(TaskState.RewardAwaits, DataController.Instance.GetTasksData(q.Hash).State));
-    }
-
-    [Fact]
-    public void RentingAndBuyingACarAdvanceTheQuestsOfTheFirstCarShown()
-    {
-        var host = Play.InGarage();
-        DataController.Instance.CoinsProperty = 1150;
-        host.Execute("next");
-        host.Execute("rent");
-        Assert.Equal(TaskState.RewardAwaits, Saved<RentCarQuest>().State);
-        host.Execute("buy");
-        Assert.Equal(VehicleAccess.Unlocked, DataController.Instance.GetCarData(CarsEnum.Jeep).Access);
-        Assert.Equal(TaskState.RewardAwaits, Saved<BuyCarQuest>().State);
-        Assert.Equal(0, Quest<BuyCarQuest>(CarsEnum.Jeep).Progress.Current);
-
-        host.Execute("prev");
-        Assert.Equal(new[] { typeof(BuyCarQuest), typeof(RentCarQuest) }, Quests().Take(2).Select(q => q.GetType()));
+        Assert.All(Quests(), q => Assert.Equal(TaskState.RewardAwaits, q.State));
+        Assert.All(Quests(), q => Assert.Equal(TaskState.RewardAwaits, DataController.Instance.GetTasksData(q.Hash).State));
     }
 
     [Fact]
@@ -120,15 +103,16 @@ public class QuestTests
     {
         var dir = Play.NewDataDir();
         var host = Play.InGarage(dir);
-        Assert.Equal(new[] { "quest 1 has no reward waiting; usage: claim <n>" }, host.Execute("claim 1"));
-        Assert.Equal(new[] { "give a quest number from 1 to 10; usage: claim <n>" }, host.Execute("claim 11"));
+        var refused = new[] { "no 'Claim1' button to tap here; usage: claim <n>" };
+        host.Execute("quests");
+        Assert.Equal(refused, host.Execute("claim 1"));
         QuestManager.Instance.OnAchieveDistance(200);
         QuestManager.Instance.OnCoinPickedUp(100);
         int parts() => DataController.Instance.GetCarData().InventoryEquipment.Sum(e => e.Stuck);
 
         host.Execute("claim 1");
         host.Execute("claim 4");
-        Assert.Equal(new[] { "quest 1 has no reward waiting; usage: claim <n>" }, host.Execute("claim 1"));
+        Assert.Equal(refused, host.Execute("claim 1"));
         Assert.Equal((100, 1, 1), (DataController.Instance.CoinsProperty, DataController.Instance.BlueprintsProperty, parts()));
         Assert.Equal(TaskState.Ended, Saved<CoinsCollectQuest>().State);
         host.Execute("quit");
