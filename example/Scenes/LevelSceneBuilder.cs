@@ -80,11 +80,11 @@ public static class LevelSceneBuilder
         coins.gameObject.AddComponent<CoinDisplay>().CoinText = coins;
         var blueprints = Ui.Tmp(inGame, "Blueprints");
         blueprints.gameObject.AddComponent<BlueprintDisplay>().BlueprintText = blueprints;
-        inGame.gameObject.AddComponent<FuelNitroGauges>().Set("fuelGauge", Ui.Add<Image>(inGame, "FuelGauge")).Set("nitroGauge", Ui.Add<Image>(inGame, "NitroGauge"));
         var input = new GameObject("InputManager").AddComponent<InputManager>();
         input.Set("accelBtn", Ui.Button(inGame, "GasButton", null).gameObject.AddComponent<TouchButton>());
         input.Set("brakeBtn", Ui.Button(inGame, "BrakeButton", null).gameObject.AddComponent<TouchButton>());
         Ui.Button(inGame, "PauseButton", ui.OnClickPause);
+        inGame.gameObject.AddComponent<FuelNitroGauges>().Set("fuelGauge", Ui.Add<Image>(inGame, "FuelGauge")).Set("nitroGauge", Ui.Add<Image>(inGame, "NitroGauge"));
 
         Ui.Button(ui.PauseDialog, "ContinueButton", ui.OnClickPauseContinue);
         Ui.Button(ui.PauseDialog, "RestartButton", ui.OnClickRestartBtn);
