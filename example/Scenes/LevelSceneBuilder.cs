@@ -84,6 +84,7 @@ public static class LevelSceneBuilder
         input.Set("accelBtn", Ui.Button(inGame, "GasButton", null).gameObject.AddComponent<TouchButton>());
         input.Set("brakeBtn", Ui.Button(inGame, "BrakeButton", null).gameObject.AddComponent<TouchButton>());
         Ui.Button(inGame, "PauseButton", ui.OnClickPause);
+        inGame.gameObject.AddComponent<FuelNitroGauges>().Set("fuelGauge", Ui.Add<Image>(inGame, "FuelGauge")).Set("nitroGauge", Ui.Add<Image>(inGame, "NitroGauge"));
 
         Ui.Button(ui.PauseDialog, "ContinueButton", ui.OnClickPauseContinue);
         Ui.Button(ui.PauseDialog, "RestartButton", ui.OnClickRestartBtn);
@@ -103,6 +104,7 @@ public static class LevelSceneBuilder
         Ui.Button(ui.GameOverDialog, "RestartButton", ui.OnClickRestartBtn);
         Ui.Button(ui.GameOverDialog, "GarageButton", ui.OnClickToGarage);
 
+        QuestAssets.PlaceList(canvas.transform);
         new GameObject("LevelBuilder").AddComponent<LevelBuilder>();
         Pickups.BuildLevelParts(manager);
         WorldParts.BuildLevelCameras();
