@@ -24,8 +24,8 @@ public class Host
     string sceneList = "";
     static Action<string> logged;
 
-    /// <summary>Starts the game: builds the assets and scenes, loads the boot scene and lets it settle.</summary>
-    public Host()
+    /// <summary>Starts the game: builds the assets and scenes, loads the boot scene (or the scene named, on its own) and lets it settle.</summary>
+    public Host(string firstScene = BootSceneBuilder.Name)
     {
         EngineHost.Reset();
         // One game runs at a time: the last launch's log listener goes with it.
@@ -40,7 +40,7 @@ public class Host
         WorldParts.Register(this);
         Command("wait", "wait <seconds>", a => Run(Seconds(a)));
         Command("quit", "quit", a => Key(KeyCode.Escape));
-        EngineHost.LoadFirstScene(BootSceneBuilder.Name);
+        EngineHost.LoadFirstScene(firstScene);
         Settle();
     }
 

@@ -42,8 +42,8 @@ public class EquipmentInstantiator : MonoBehaviour
         if (DataController.Instance != null )
         {
             // In the intro scene the state comes from the spawned vehicle's boosts, not from saved
-            // data.
-            if (SceneController.Instance.CurrentScene == SceneNamesEnum.IntroScene)
+            // data; a scene run without SceneController (a developer's) uses the saved data.
+            if (SceneController.Instance != null && SceneController.Instance.CurrentScene == SceneNamesEnum.IntroScene)
             {
                 isEquipped = GameManager.Instance.CurrentVehicleProperties.Equipment.IsBoostEnabled(type);
             }

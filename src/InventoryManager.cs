@@ -55,6 +55,8 @@ public class InventoryManager : MonoBehaviour
         RefreshInventory();
         // Selects the slot matching the car's last equipment entry.
         InventoryMain.SelectItem(obj.InventoryEquipment.Count - 1);
+        // A car shown again keeps its models; they follow its own data from here.
+        CarEquipmentUpgraded();
     }
     public void RefreshInventory()
     {

@@ -1,5 +1,6 @@
 // The world parts of the level: props and scenery put on the track's segments, and the level cameras.
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Cinemachine;
 using UnityEngine;
@@ -58,13 +59,32 @@ public static class WorldParts
         birds.AddComponent<ProximityTrigger>().Set("WhenVehicleIsNear", Event(flock.Play));
     }
 
-    /// <summary>The command `look`: what the main camera shows of the world near the car.</summary>
-    public static void Register(Host host) => host.Command("look", "look", a => Look(a).ForEach(host.Print));
+    /// <summary>
+    /// The commands `look`: what the main camera shows of the world near the car, or in the garage where it is; and
+    /// `tilt`: the device turning at the rates given (rad/s about its x and y axes), held until the next tilt.
+    /// </summary>
+    public static void Register(Host host)
+    {
+        host.Command("look", "look", a => Look(a).ForEach(host.Print));
+        host.Command("tilt", "tilt <x> <y>", a => Input.gyro.rotationRateUnbiased = Rates(a));
+    }
+
+    /// <summary>The two rates a `tilt` names, e.g. "tilt 0.5 -1".</summary>
+    static Vector3 Rates(string[] args)
+    {
+        var r = args.Select(a => float.TryParse(a, NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : float.NaN).ToArray();
+        return r.Length == 2 && !r.Any(float.IsNaN) ? new Vector3(r[0], r[1], 0) : throw new UsageException("give two rates in rad/s");
+    }
 
     static List<string> Look(string[] args)
     {
         var car = GameManager.Instance != null ? GameManager.Instance.Spawner.currentCar : null;
-        if (args.Length > 0 || car == null)
+        if (args.Length == 0 && car == null && Object.FindObjectOfType<Garage.CarSwitcher>() != null)
+        {
+            var camera = Camera.main;
+            return new List<string> { $"camera: position {camera.transform.position}, rotation {camera.transform.eulerAngles}, field of view {camera.fieldOfView}" };
+        }
+        if (args.Length > 0 || car == null || Camera.main == null)
         {
             throw new UsageException(args.Length > 0 ? "look takes no arguments" : "no car on a track to look around");
         }

@@ -14,6 +14,14 @@ public static class DevSceneBuilder
     /// <summary>The runtime data the scene's DataResetter resets.</summary>
     public static DevRunStats Stats;
 
+    /// <summary>The scene, and the commands that tap its grade buttons: `grade-up <Component>`, `grade-down <Component>`.</summary>
+    public static void Register(Host host)
+    {
+        EngineHost.RegisterScene(Name, Build);
+        host.Command("grade-up", "grade-up <Component>", a => host.Tap(Host.Member<CarComponentsEnum>(a) + "Up"));
+        host.Command("grade-down", "grade-down <Component>", a => host.Tap(Host.Member<CarComponentsEnum>(a) + "Down"));
+    }
+
     public static void Build()
     {
         new GameObject("DataController").AddComponent<DataController>().СarProps = GameAssets.Cars;

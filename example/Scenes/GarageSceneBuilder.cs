@@ -20,9 +20,9 @@ public static class GarageSceneBuilder
     public static void Register(Host host)
     {
         EngineHost.RegisterScene(Name, Build);
-        EngineHost.RegisterScene(DevSceneBuilder.Name, DevSceneBuilder.Build);
-        host.Command("next", "next", a => { host.Tap("NextButton"); host.Run(1); });
-        host.Command("prev", "prev", a => { host.Tap("PrevButton"); host.Run(1); });
+        DevSceneBuilder.Register(host);
+        host.Command("next", "next", a => { host.Tap("NextButton"); host.Run(1); host.Print("on the car: " + Models()); });
+        host.Command("prev", "prev", a => { host.Tap("PrevButton"); host.Run(1); host.Print("on the car: " + Models()); });
         host.Command("buy", "buy", a => host.Tap("BuyButton"));
         host.Command("rent", "rent", a => host.Tap("RentButton"));
         host.Command("upgrade", "upgrade <Component>", a => Host.Tap(Row(a).button));
@@ -44,7 +44,7 @@ public static class GarageSceneBuilder
         host.Command("improve", "improve <Item>", a => { TapCard("MainGrid", a, false); host.Tap("ImproveButton"); host.Print("on the car: " + Models()); });
         host.Command("view", "view <Garage|Street>", a => host.Tap(Host.Member<View>(a) + "ViewButton"));
         host.Command("play", "play", a => { host.Tap("PlayButton"); host.Run(1); });
-        host.Command("feedback", "feedback", a => host.Tap("FeedbackOkButton"));
+        host.Command("feedback", "feedback", a => { host.Tap("FeedbackOkButton"); host.Print("browser: " + EngineHost.LastOpenedUrl); });
     }
 
     /// <summary>The upgrade row on show for the component a command names.</summary>

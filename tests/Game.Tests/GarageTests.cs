@@ -72,6 +72,8 @@ public class GarageTests
         Assert.False(Host.Find<Button>("RentButton").interactable);
         Assert.Empty(Object.FindObjectsOfType<UpgradeButton>());
 
+        host = Play.Launch(dir);
+        Assert.Contains(Ui + "Unlock/UnlockPanel/BuyButton/Price: 1000", host.Changes());
         output = host.Execute("buy");
         Assert.Equal(50, Data.CoinsProperty);
         Assert.Contains("closed " + Ui + "Unlock/UnlockPanel", output);
@@ -163,6 +165,8 @@ public class GarageTests
         Assert.Contains(Ui + "Inventory/MainGrid/Magnet/Level: 1", output);
         Assert.Contains(Ui + "Inventory/MainGrid/Magnet/Progress/Parts: 1/3", output);
         Assert.True(magnet.Equipped);
+        host.Execute("next");
+        host.Execute("prev");
 
         output = host.Execute("unequip Magnet");
         Assert.False(Data.GetEquipmentData(EquipmentEnum.Magnet).Equipped);
@@ -170,6 +174,8 @@ public class GarageTests
         output = host.Execute("equip Magnet");
         Assert.Contains(Ui + "Inventory/Backpack/Equipped1/Level: 1", output);
         Assert.Contains("on the car: Magnet", output);
+        Assert.Contains("on the car: no equipment", host.Execute("next"));
+        Assert.Contains("on the car: Magnet", host.Execute("prev"));
 
         Play.Launch(dir);
         magnet = Data.GetEquipmentData(EquipmentEnum.Magnet);
@@ -224,15 +230,15 @@ public class GarageTests
     [Fact]
     public void GyroSwaysTheGarageCameraOnlyWithinItsLimits()
     {
-        Garage(0);
+        var host = Garage(0);
         var gyro = Object.FindObjectOfType<GyroCameraGarage>();
         var camera = Camera.main.transform;
         var basePos = camera.localPosition;
         var baseRot = camera.localEulerAngles;
         try
         {
-            Input.gyro.rotationRateUnbiased = new Vector3(-20, 20, 0);
-            EngineHost.Run(3);
+            host.Execute("tilt -20 20");
+            host.Run(3);
         }
         finally
         {
@@ -242,6 +248,7 @@ public class GarageTests
         Assert.InRange(camera.localPosition.y - basePos.y, gyro.PositionLimit * 0.5f, gyro.PositionLimit + 0.001f);
         Assert.InRange(Turn(baseRot.y, camera.localEulerAngles.y), -gyro.RotationLimit - 0.001f, -gyro.RotationLimit * 0.5f);
         Assert.InRange(Turn(baseRot.x, camera.localEulerAngles.x), gyro.RotationLimit * 0.5f, gyro.RotationLimit + 0.001f);
+        Assert.Contains($"camera: position {camera.position}, rotation {camera.eulerAngles}, field of view 50", host.Execute("look"));
     }
 
     [Fact]
@@ -254,7 +261,7 @@ public class GarageTests
         Assert.NotNull(Host.Find<RectTransform>("FeedbackDialog"));
         var output = host.Execute("feedback");
         Assert.Contains("closed " + Ui + "Feedback/FeedbackDialog", output);
-        Assert.StartsWith("https://play.google.com/store/apps/details", EngineHost.LastOpenedUrl);
+        Assert.Contains(output, l => l.StartsWith("browser: https://play.google.com/store/apps/details"));
         Play.Launch(dir);
         Assert.Null(Host.Find<RectTransform>("FeedbackDialog"));
     }
@@ -262,25 +269,28 @@ public class GarageTests
     [Fact]
     public void TheDeveloperSceneGradesTheCarShowsAndClicksGradesAndResetsItsData()
     {
-        System.Environment.SetEnvironmentVariable("GAME_DATA_DIR", Play.NewDataDir());
-        EngineHost.Reset();
-        GameAssets.Build();
-        EngineHost.RegisterScene(DevSceneBuilder.Name, DevSceneBuilder.Build);
+        Play.Launch();
+        Data.GetEquipmentData(EquipmentEnum.Magnet).level = 1;
+        Data.GetEquipmentData(EquipmentEnum.Magnet).Equipped = true;
+        Data.SaveGameData();
         DevSceneBuilder.Stats = ScriptableObject.CreateInstance<DevRunStats>();
         DevSceneBuilder.Stats.runs = 3;
-        EngineHost.LoadFirstScene(DevSceneBuilder.Name);
-        EngineHost.Run(1);
+        // Opened alone, as a new process has it: no SceneController from the launches before.
+        typeof(SceneController).GetProperty("Instance").SetValue(null, null);
+        var host = new Host(DevSceneBuilder.Name);
+        host.Run(1);
         Assert.Equal(0, DevSceneBuilder.Stats.runs);
+        Assert.Empty(EngineHost.Exceptions);
         var car = GameManager.Instance.Spawner.currentCar;
+        Assert.True(car.GetComponentsInChildren<EquipmentInstantiator>().Single(e => e.name == "MagnetMount").transform.GetChild(0).gameObject.activeSelf);
         var upgrade = car.GetComponent<CarUpgrade>();
         Assert.Equal(DevSceneBuilder.DevSettingsGrade, upgrade.CurrentCarLevel);
         Assert.Equal(DevSceneBuilder.InitialGradeValue, upgrade.EngineGrade);
         Assert.Equal(0, upgrade.AwdGrade);
         Assert.Equal("Engine 12", Host.Find<SetTextValues>("EngineGrade").GetComponentInChildren<Text>().text);
 
-        Host.Find<Button>("EngineUp").onClick.Invoke();
+        Assert.Contains("DevCanvas/EngineGrade/Label: Engine 13", host.Execute("grade-up Engine"));
         Assert.Equal(13, upgrade.EngineGrade);
-        Assert.Equal("Engine 13", Host.Find<SetTextValues>("EngineGrade").GetComponentInChildren<Text>().text);
         float power = Mathf.Lerp(Data.GetCarProperties(CarsEnum.Tractor).levelPrefab.GetComponent<VehicleController>().engine.maxPower, upgrade.Bounds.engineGroup.MaxEnginePower, upgrade.progressCurve.Evaluate(13 / 20f));
         Assert.Equal(power, car.GetComponent<VehicleController>().engine.maxPower, 3);
     }

@@ -85,6 +85,7 @@ namespace UI.Garage
 					break;
 				case VehicleAccess.Rented:
 					UnlockPanel.SetActive(true);
+					PriceTxt.text = dataController.GetCurrentCarProperties().Price.ToString();
 					RentTxt.text = rentTextLocalization.Value;
 					rentButton.interactable = false;
 					RentTxt.GetComponentInChildren<Image>().enabled = false;
