@@ -55,7 +55,7 @@ public class InventoryManager : MonoBehaviour
         RefreshInventory();
         // Selects the slot matching the car's last equipment entry.
         InventoryMain.SelectItem(obj.InventoryEquipment.Count - 1);
-        // A car shown again keeps its models; they follow its own data from here.
+        // The car on show, new or kept from an earlier showing, gets its models from its own data.
         CarEquipmentUpgraded();
     }
     public void RefreshInventory()
