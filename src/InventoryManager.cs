@@ -55,6 +55,8 @@ public class InventoryManager : MonoBehaviour
         RefreshInventory();
         // Selects the slot matching the car's last equipment entry.
         InventoryMain.SelectItem(obj.InventoryEquipment.Count - 1);
+        // The car on show, new or kept from an earlier showing, gets its models from its own data.
+        CarEquipmentUpgraded();
     }
     public void RefreshInventory()
     {
