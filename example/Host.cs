@@ -18,6 +18,8 @@ public class Host
     readonly Dictionary<string, (string usage, Action<string[]> run)> commands = new Dictionary<string, (string, Action<string[]>)>();
     readonly List<string> logLines = new List<string>();
     readonly List<string> printed = new List<string>();
+    readonly List<string> fades = new List<string>();
+    bool black;
     Dictionary<string, string> labels = new Dictionary<string, string>();
     Dictionary<string, bool> panels = new Dictionary<string, bool>();
     Dictionary<string, int> gauges = new Dictionary<string, int>();
@@ -89,7 +91,19 @@ public class Host
     {
         for (float t = 0; t < seconds && !EngineHost.QuitRequested; t += Frame)
         {
-            EngineHost.Step(Frame);
+            Step();
+        }
+    }
+
+    /// <summary>Steps one frame, noting when the fader's screen turns black and when it clears.</summary>
+    void Step()
+    {
+        EngineHost.Step(Frame);
+        var fader = SceneController.Instance != null ? SceneController.Instance.FaderCanvasGroup : null;
+        if (fader != null && Mathf.Approximately(fader.alpha, black ? 0 : 1))
+        {
+            black = !black;
+            fades.Add($"fade: {(black ? "black" : "clear")}");
         }
     }
 
@@ -100,7 +114,7 @@ public class Host
         var fader = SceneController.Instance != null ? SceneController.Instance.FaderCanvasGroup : null;
         for (float t = 0; fader != null && fader.blocksRaycasts && t < 20 && !EngineHost.QuitRequested; t += Frame)
         {
-            EngineHost.Step(Frame);
+            Step();
         }
     }
 
@@ -108,7 +122,7 @@ public class Host
     public void Key(KeyCode key)
     {
         Input.SetKey(key, true);
-        EngineHost.Step(Frame);
+        Step();
         Input.SetKey(key, false);
     }
 
@@ -157,10 +171,11 @@ public class Host
         return value;
     }
 
-    /// <summary>The scenes loaded, the labels whose text changed, the gauges that moved, the panels opened or closed, and the log lines since last time.</summary>
+    /// <summary>The fades, the scenes loaded, the labels whose text changed, the gauges that moved, the panels opened or closed, and the log lines since last time.</summary>
     public List<string> Changes()
     {
-        var output = new List<string>();
+        var output = new List<string>(fades);
+        fades.Clear();
         var scenes = string.Join(", ", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name));
         if (scenes != sceneList)
         {

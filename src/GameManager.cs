@@ -166,8 +166,9 @@ public class GameManager : MonoBehaviour
     /// <param name="state"> GameOver event parameter. </param>
     public bool GameOver(GameOverCasesEnum state)
     {
-        // Returns false when game over is turned off, so callers leave the vehicle active.
-        if (!GameOverOn) return false;
+        // Returns false when game over is turned off, or the run is already over (its engine stopped), so callers
+        // leave the vehicle active and one end of a run gives one game over.
+        if (!GameOverOn || !CurrentVehicleProperties.ActiveVehicleController.engine.IsRunning) return false;
 
         if (GameOverEvent != null)
             GameOverEvent(state);

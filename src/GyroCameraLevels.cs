@@ -85,6 +85,10 @@ public class GyroCameraLevels : MonoBehaviour
         if (!gyroEnabled)
             return;
 
+        // A revive restarts the engine, which ends the game-over mode.
+        if (gameOver && GameManager.Instance.CurrentVehicleProperties.ActiveVehicleController.engine.IsRunning)
+            gameOver = false;
+
         if(gameOver)
             ChangePosition();
 

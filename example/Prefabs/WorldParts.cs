@@ -90,9 +90,9 @@ public static class WorldParts
             throw new UsageException(args.Length > 0 ? "look takes no arguments" : "no car on a track to look around");
         }
         var seen = new List<(float, string)>();
-        void See(Component part, Transform at, string state)
+        void See(Component part, Vector3 at, string state)
         {
-            float d = at.position.z - car.transform.position.z;
+            float d = at.z - car.transform.position.z;
             if (Mathf.Abs(d) < 40 && part.transform.parent.gameObject.activeInHierarchy)
             {
                 seen.Add((d, $"{part.name} {Mathf.Abs(d):F0} m {(d < 0 ? "behind" : "ahead")}: {state}"));
@@ -102,7 +102,7 @@ public static class WorldParts
         {
             var c = crate.transform;
             var planks = Children(c).Where(p => p.name.StartsWith("Plank")).ToList();
-            See(crate, c, Part(c, "Barrier").GetComponent<BoxCollider>().enabled ? "intact" : "smashed"
+            See(crate, c.position, Part(c, "Barrier").GetComponent<BoxCollider>().enabled ? "intact" : "smashed"
                 + (Part(c, "Lid").GetComponent<MeshRenderer>().enabled ? "" : ", lid off") + (Part(c, "Sign").gameObject.activeSelf ? "" : ", sign knocked down")
                 + (Part(c, "Dust").GetComponent<ParticleSystem>().isPlaying ? ", dust flying" : "")
                 + $", {planks.Count(p => p.gameObject.activeSelf)} of {planks.Count} planks in sight");
@@ -111,29 +111,30 @@ public static class WorldParts
         {
             float level = surface is MeshDeformableWater ? WaterLevel : GrassHeight;
             float dent = surface.GetComponent<MeshFilter>().sharedMesh.vertices.Max(v => Mathf.Abs(v.y - level));
-            See(surface, surface.transform, dent < 0.005f ? "still" : surface is MeshDeformableWater ? $"ripples {dent:F2} m deep" : $"pressed down {dent:F2} m");
+            See(surface, surface.transform.position, dent < 0.005f ? "still" : surface is MeshDeformableWater ? $"ripples {dent:F2} m deep" : $"pressed down {dent:F2} m");
         }
         foreach (var (part, effect) in Object.FindObjectsOfType<EventOnTrigger>().Select(e => (e as Component, "fireworks"))
             .Concat(Object.FindObjectsOfType<ProximityTrigger>().Select(p => (p as Component, "flying up"))))
         {
-            See(part, part.transform, part.GetComponentInChildren<ParticleSystem>().isPlaying ? effect : "quiet");
+            See(part, part.transform.position, part.GetComponentInChildren<ParticleSystem>().isPlaying ? effect : "quiet");
         }
         foreach (var arch in Object.FindObjectsOfType<Semitransparent>())
         {
-            See(arch, arch.transform, $"opacity {arch.GetComponent<MeshRenderer>().sharedMaterial.GetFloat("_Opacity"):F2}");
+            See(arch, arch.transform.position, $"opacity {arch.GetComponent<MeshRenderer>().sharedMaterial.GetFloat("_Opacity"):F2}");
         }
         foreach (var rocks in Object.FindObjectsOfType<MeshOptimizer>())
         {
             var merged = Children(rocks.transform).Where(r => !r.gameObject.activeSelf).ToList();
-            See(rocks, rocks.transform.GetChild(0), $"{merged.Count} rocks as one mesh of {rocks.GetComponent<MeshFilter>().sharedMesh.vertexCount} vertices");
+            // Where the merged mesh is drawn: MeshOptimizer moved its root, and the rocks under it, to the origin.
+            See(rocks, rocks.GetComponent<MeshRenderer>().bounds.center, $"{merged.Count} rocks as one mesh of {rocks.GetComponent<MeshFilter>().sharedMesh.vertexCount} vertices");
         }
         foreach (var windmill in Object.FindObjectsOfType<ImAliveCMInteractObject>().Where(i => i.name == "Windmill"))
         {
-            See(windmill, windmill.transform, $"rotor at {Part(windmill.transform, "Rotor").localEulerAngles.z:F0} degrees");
+            See(windmill, windmill.transform.position, $"rotor at {Part(windmill.transform, "Rotor").localEulerAngles.z:F0} degrees");
         }
         foreach (var scenery in Object.FindObjectsOfType<RandomObject>(true))
         {
-            See(scenery, scenery.transform, scenery.gameObject.activeSelf ? "standing" : "hidden");
+            See(scenery, scenery.transform.position, scenery.gameObject.activeSelf ? "standing" : "hidden");
         }
         var brain = Camera.main.GetComponent<CinemachineBrain>();
         return seen.OrderBy(s => s.Item1).Select(s => s.Item2).Prepend($"camera: {(brain.ActiveVirtualCamera != null ? brain.ActiveVirtualCamera.name : "the scene camera")}, field of view {Camera.main.fieldOfView}").ToList();

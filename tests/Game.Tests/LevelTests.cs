@@ -163,10 +163,12 @@ public class LevelTests
     public void ARunEndsOutOfFuelRolledOverOrInAHazardAndTheDialogSaysWhich(string command, GameOverCasesEnum reason, string text)
     {
         var host = Run();
-        GameOverCasesEnum? ended = null;
-        GameManager.Instance.GameOverEvent += c => ended ??= c;
+        var ended = new List<GameOverCasesEnum>();
+        GameManager.Instance.GameOverEvent += ended.Add;
         var lines = host.Execute(command).Concat(UntilOver(host)).ToList();
-        Assert.Equal(reason, ended);
+        // One end of a run gives one game over: the driver's head hitting the ground after it ends no run again.
+        Place(host, 30, Quaternion.Euler(180, 0, 0));
+        Assert.Equal(new[] { reason }, ended);
         Assert.Contains("opened LevelCanvas/GameOverDialog", lines);
         Assert.Contains("closed LevelCanvas/InGamePanel", lines);
         Assert.Equal(text, Label("Reason").text);
@@ -244,6 +246,8 @@ public class LevelTests
         Assert.InRange(Car.transform.position.z - at.z, -0.1f, 0.1f);
         host.Execute("gas 2");
         Assert.True(GameManager.Instance.distance > metres + 10);
+        // The revived run lays the pickups it comes to.
+        Assert.Contains(Object.FindObjectOfType<ConsumableItemsSystem>().SetTypeList, p => p.transform.position.z > at.z + 20 && (p.SpawnedObjDetails.IsSpawned || p.SpawnedObjDetails.IsPickedUp));
 
         host.Execute("pause");
         host.Execute("restart");
