@@ -95,11 +95,14 @@ public class Host
         }
     }
 
+    /// <summary>The boot scene's fader, or null when there is no SceneController (DevGrades).</summary>
+    static CanvasGroup Fader => SceneController.Instance != null ? SceneController.Instance.FaderCanvasGroup : null;
+
     /// <summary>Steps one frame, noting when the fader's screen turns black and when it clears.</summary>
     void Step()
     {
         EngineHost.Step(Frame);
-        var fader = SceneController.Instance != null ? SceneController.Instance.FaderCanvasGroup : null;
+        var fader = Fader;
         if (fader != null && Mathf.Approximately(fader.alpha, black ? 0 : 1))
         {
             black = !black;
@@ -111,7 +114,7 @@ public class Host
     public void Settle()
     {
         Run(0.25f);
-        var fader = SceneController.Instance != null ? SceneController.Instance.FaderCanvasGroup : null;
+        var fader = Fader;
         for (float t = 0; fader != null && fader.blocksRaycasts && t < 20 && !EngineHost.QuitRequested; t += Frame)
         {
             Step();
