@@ -21,6 +21,7 @@ public class CarEquipment : MonoBehaviour
     private ActiveVehicleProperties props;
     private CarUpgrade upgrades;
     private IEnumerator fuelBoost;
+    private float lastFuelAmount;
     private Vector3 velocity;
     private float magnetPowerDistance;
 
@@ -210,6 +211,7 @@ public class CarEquipment : MonoBehaviour
         controller.engine.forcedInduction.useForcedInduction = false;
     }
     private Coroutine nitroCoroutine;
+    private Coroutine checkerCoroutine;
     //Call when player uses nitro item
     public void EnableNitro(float duration)
     {
@@ -396,8 +398,9 @@ public class CarEquipment : MonoBehaviour
         switch (item)
         {
             case ConsumableItemsEnum.Nitro:
-                // Nitro length grows with the nitro level between NitroTimer min and max.
-                var duration = GetGradeValue(nitroLevel);
+                // Nitro length grows with the nitro level between NitroTimer min and max, while the
+                // nitro timer perk is equipped; otherwise it is the min.
+                var duration = BoostsEnabled.EnableNitroTimerBoost ? GetGradeValue(nitroLevel) : 0;
                 var durationLerped = Mathf.Lerp(PerksBounds.NitroTimer.Min, PerksBounds.NitroTimer.Max, duration);
                 EnableNitro(durationLerped);
                 break;
@@ -416,12 +419,16 @@ public class CarEquipment : MonoBehaviour
             return;
         }
         SetEquippedPerkData();
-        // Each applied upgrade starts another Checker loop; the earlier ones keep running.
-        StartCoroutine(Checker());
+        // Each applied upgrade restarts the Checker loop rather than adding another.
+        if (checkerCoroutine != null)
+        {
+            StopCoroutine(checkerCoroutine);
+        }
+        checkerCoroutine = StartCoroutine(Checker());
         if (BoostsEnabled.EnableSpikes)
         {
-            // Spikes, flip force and center of mass are added on top of the current values, so
-            // applying upgrades again stacks them.
+            // Spikes, flip force and center of mass are added on top of the values that
+            // SetCarData's grade setters have just set, so each apply adds them once.
             EquipSpikes();
         }
         if (BoostsEnabled.EnableCeneterOfMass)
@@ -487,11 +494,12 @@ public class CarEquipment : MonoBehaviour
         var nitroLvl = GetGradeValue(LowFuelBoosterLevel);
         var nitroLerped = Mathf.Lerp(PerksBounds.LowFuelEngineBoost.Min, PerksBounds.LowFuelEngineBoost.Max, nitroLvl);
 
-        //Check fuel 
-        if (System.Math.Abs(controller.fuel.Amount - nitroLerped) < 0.1f)
+        //Check fuel: the boost fires once, on the frame the fuel falls to the threshold
+        if (lastFuelAmount > nitroLerped && controller.fuel.Amount <= nitroLerped)
         {
             EnableNitro(3);
         }
+        lastFuelAmount = controller.fuel.Amount;
     }
     IEnumerator Checker()
     {
@@ -554,9 +562,9 @@ public class CarEquipment : MonoBehaviour
                 }
                 else
                 {
-                    // Removing while indexing forward skips the item that shifts into this slot
-                    // until the next frame.
+                    // The index steps back so the item that shifts into this slot is not skipped.
                     magntesList.Remove(magntesList[i]);
+                    i--;
                 }
             }
         }

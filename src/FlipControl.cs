@@ -38,6 +38,12 @@ public class FlipControl
 
         if (EnableFlip)
         {
+            // Any grounded wheel restarts the delay for the next jump, with or without input.
+            if (GameManager.Instance.WheelsGroundedCount > 0)
+            {
+                timer = TimeLeftBeforeFlip;
+            }
+
             // Holding no input freezes the airborne timer instead of resetting it.
             if (input.VerticalInput != 0)
             {
@@ -59,12 +65,6 @@ public class FlipControl
                         rb.AddTorque(rb.transform.right * -FlipTorque * Time.deltaTime, ForceMode.Acceleration);
                     }
 
-                }
-
-                // Any grounded wheel restarts the delay for the next jump.
-                if (GameManager.Instance.WheelsGroundedCount > 0)
-                {
-                    timer = TimeLeftBeforeFlip;
                 }
 
             }

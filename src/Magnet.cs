@@ -55,7 +55,7 @@ public class Magnet : MonoBehaviour
         {
            
             // Entries that are already picked up or have lost their spawned object are dropped
-            // from the list.
+            // from the list, and the index steps back to the entry that shifts into the slot.
             if (magntesList[i].SpawnedObjDetails.IsPickedUp == false && magntesList[i].SpawnedObjDetails.SpawnedObjLink != null)
             {
                 var itemTransform = magntesList[i].SpawnedObjDetails.SpawnedObjLink.transform;
@@ -67,6 +67,7 @@ public class Magnet : MonoBehaviour
             else
             {
                 magntesList.Remove(magntesList[i]);
+                i--;
             }
         }
     }

@@ -88,10 +88,11 @@ public class ManSpawner : SerializedMonoBehaviour
             for (int i = 0; i < tr.Length; i++)
             {
                 Quaternion rot;
-                // A bone missing from the saved pose gets the default Quaternion, which is all
-                // zeros, not identity.
-                humanPose.TryGetValue(tr[i].name, out rot);
-                tr[i].localRotation = rot;
+                // A bone missing from the saved pose keeps its rotation.
+                if (humanPose.TryGetValue(tr[i].name, out rot))
+                {
+                    tr[i].localRotation = rot;
+                }
             }
         }
     }

@@ -68,6 +68,7 @@ public class StuntDetector : MonoBehaviour
     private GameManager gameManager;
     private ActiveVehicleProperties carProps;
     private Rigidbody rb;
+    private Coroutine detecting;
 
     public event Action<StuntDetector.Flip, LocalizedText> FlipDetectEvent;
     public event Action<StuntDetector.Flip, LocalizedText> FlipDoneEvent;
@@ -96,7 +97,7 @@ public class StuntDetector : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs every frame from vehicle spawn onward; each spawn starts another loop.
+    /// Runs every frame from vehicle spawn onward; a new spawn replaces the loop.
     /// </summary>
     IEnumerator StuntDetecting()
     {
@@ -114,7 +115,11 @@ public class StuntDetector : MonoBehaviour
     {
         carProps = props;
         rb = carProps.ActiveVehicleController.vehicleRigidbody;
-        StartCoroutine(StuntDetecting());
+        if (detecting != null)
+        {
+            StopCoroutine(detecting);
+        }
+        detecting = StartCoroutine(StuntDetecting());
     }
 
     private bool JumpCheck()
@@ -276,9 +281,8 @@ public class StuntDetector : MonoBehaviour
                 FlipDoneEvent?.Invoke(BackFlip, BackFlipText);
                 QuestManager.Instance?.OnFlipDone(BackFlip);
                 SavedFlips.Add(BackFlip);
-                BackFlip = new Flip();
-                // The new Flip takes the class defaults for Precision and AngleThreshold, not the
-                // values set in the inspector.
+                // The new Flip keeps the Precision and AngleThreshold set in the inspector.
+                BackFlip = new Flip { Precision = BackFlip.Precision, AngleThreshold = BackFlip.AngleThreshold };
                 BackFlip.StuntName = StuntEnum.BackFlip;
             }
             else
@@ -289,7 +293,7 @@ public class StuntDetector : MonoBehaviour
                 FlipDoneEvent?.Invoke(FrontFlip, FrontFlipText);
                 QuestManager.Instance?.OnFlipDone(FrontFlip);
                 SavedFlips.Add(FrontFlip);
-                FrontFlip = new Flip();
+                FrontFlip = new Flip { Precision = FrontFlip.Precision, AngleThreshold = FrontFlip.AngleThreshold };
                 FrontFlip.StuntName = StuntEnum.FrontFlip;
             }
             else

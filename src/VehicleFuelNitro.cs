@@ -12,7 +12,7 @@ public class VehicleFuelNitro : MonoBehaviour
     [SerializeField] CarEquipment equipment;
     float nitroAmount;
     IEnumerator nitro;
-    void Start()
+    void Awake()
     {
         if (vehicleController == null)
         {

@@ -29,6 +29,11 @@ public class WheelDebris : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        // With no prefab set there is no debris to drive.
+        if (debris == null)
+        {
+            return;
+        }
         if (wheelController.activeFrictionPresetEnum != WheelController.FrictionPreset.FrictionPresetEnum.Generic)
         {
             // Grows with slip times force plus a force term; e.g. slip 0.5 and force 2000 give 5 +
@@ -45,7 +50,6 @@ public class WheelDebris : MonoBehaviour
         }
         else
         {
-            // Throws when no prefab was set, since debris is then null.
             var em = debris.emission;
             em.rateOverTimeMultiplier = 0;
 

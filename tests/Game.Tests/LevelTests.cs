@@ -76,6 +76,8 @@ public class LevelTests
                 data.GetCarComponentGrade(c).CurrentLevel = 10;
             }
             data.GetEquipmentData(EquipmentEnum.Magnet).Equipped = true;
+            data.GetEquipmentData(EquipmentEnum.LowFuelBoost).level = 1;
+            data.GetEquipmentData(EquipmentEnum.LowFuelBoost).Equipped = true;
         });
         var data = DataController.Instance;
         var prefab = data.GetCurrentCarProperties().levelPrefab;
@@ -99,12 +101,29 @@ public class LevelTests
         Assert.True(Segments[1].gameObject.activeSelf);
         Assert.False(Segments[2].gameObject.activeSelf);
         Assert.InRange((driver.position - Car.transform.TransformPoint(new Vector3(0, 0.8f, -0.5f))).magnitude, 0, 0.1f);
+
+        // The low-fuel perk (level 1: at 2.75) boosts once as the fuel falls past its mark, not on each frame near it.
+        int nitros = 0;
+        Car.GetComponent<CarEquipment>().EnableNitroEvent += duration => nitros++;
+        Controller.fuel.Amount = 3.5f;
+        host.Execute("wait 1.5");
+        Assert.InRange(Controller.fuel.Amount, 2, 2.7f);
+        Assert.Equal(1, nitros);
     }
 
     [Fact]
     public void GasDrivesAndBurnsFuelBrakeSlowsAndTheLabelsCountMetresToTheTarget()
     {
-        var host = Run();
+        // The inspector left the gauges' equipment and the wheels' debris prefab unset.
+        var host = Run(change: data =>
+        {
+            var prefab = data.GetCurrentCarProperties().levelPrefab;
+            prefab.GetComponent<VehicleFuelNitro>().Set("equipment", null);
+            foreach (var debris in prefab.GetComponentsInChildren<WheelDebris>())
+            {
+                debris.debrisParticlesPrefab = null;
+            }
+        });
         var lines = host.Execute("gas 1");
         int metres = GameManager.Instance.distance;
         Assert.InRange(metres, 8, 40);
@@ -120,6 +139,10 @@ public class LevelTests
         float speed = Body.velocity.z;
         host.Execute("brake 1");
         Assert.True(Body.velocity.z < speed - 8, $"{speed} -> {Body.velocity.z}");
+        Assert.Empty(EngineHost.Exceptions);
+        Car.GetComponent<CarEquipment>().EnableNitro(4);
+        host.Execute("wait 1");
+        Assert.InRange(Gauges.GetNitroAmount(), 0.6f, 0.75f);
     }
 
     [Fact]

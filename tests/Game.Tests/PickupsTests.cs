@@ -130,5 +130,15 @@ public class PickupsTests
         rb.angularVelocity = Vector3.zero;
         rb.transform.rotation = Quaternion.identity;
         Assert.Contains($"LevelCanvas/GameOverDialog/StuntBonus: {Bonus(2) - bonus}", host.Execute("wait 20"));
+
+        // A car spawned again is watched by one loop: a second's spin in the air is still one flip.
+        int flips = 0;
+        stunts.FlipDetectEvent += (flip, text) => flips++;
+        GameManager.Instance.Spawner.SpawnVehicle();
+        rb = GameManager.Instance.CurrentVehicleProperties.ActiveVehicleController.vehicleRigidbody;
+        rb.transform.position += Vector3.up * 20;
+        rb.angularVelocity = new Vector3(-7, 0, 0);
+        host.Run(1);
+        Assert.Equal(1, flips);
     }
 }
