@@ -25,6 +25,7 @@ public class MeshOptimizer : MonoBehaviour
         List<CombineInstance> combiners = new List<CombineInstance>();
 
         Material mat = GetComponent<MeshRenderer>().sharedMaterial;
+        List<GameObject> merged = new List<GameObject>();
 
         for (int i = 0; i < meshFilters.Length; i++)
         {
@@ -39,9 +40,12 @@ public class MeshOptimizer : MonoBehaviour
                 combiner.transform = meshFilters[i].transform.localToWorldMatrix;
                 combiners.Add(combiner);
 
-                meshFilters[i].gameObject.SetActive(false);
+                merged.Add(meshFilters[i].gameObject);
             }
         }
+        // Deactivated only after the search, so a merged parent does not hide its children from it.
+        foreach (GameObject go in merged)
+            go.SetActive(false);
 
         meshFilter.sharedMesh = new Mesh();
         // Submeshes merge into one, so the result draws with the single shared material. The mesh
@@ -64,7 +68,8 @@ public class MeshOptimizer : MonoBehaviour
     /// </summary>
     public void ShowMeshes()
     {
-        MeshFilter[] meshFilters = GetComponentsInChildren<MeshFilter>();
+        // Inactive ones too: CombineMesh deactivated the sources it merged.
+        MeshFilter[] meshFilters = GetComponentsInChildren<MeshFilter>(true);
 
         Material mat = GetComponent<MeshRenderer>().sharedMaterial;
 
@@ -73,6 +78,7 @@ public class MeshOptimizer : MonoBehaviour
             if (meshFilters[i].gameObject.isStatic &&
                 mat == meshFilters[i].GetComponent<MeshRenderer>().sharedMaterial && meshFilters[i].sharedMesh != null)
             {
+                meshFilters[i].gameObject.SetActive(true);
                 meshFilters[i].gameObject.GetComponent<MeshRenderer>().enabled = true;
             }
         }

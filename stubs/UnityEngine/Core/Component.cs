@@ -27,7 +27,7 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
 
-        public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
 

@@ -121,25 +121,26 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Components of the type on this object and its descendants, depth first, active ones only.
+        /// Components of the type on this object and its descendants, depth first, active ones only unless
+        /// includeInactive.
         /// </summary>
-        public T[] GetComponentsInChildren<T>()
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
-            Collect(this, list);
+            Collect(this, list, includeInactive);
             return list.ToArray();
         }
 
-        static void Collect<T>(GameObject go, List<T> list)
+        static void Collect<T>(GameObject go, List<T> list, bool includeInactive)
         {
-            if (!go.active)
+            if (!go.active && !includeInactive)
             {
                 return;
             }
             list.AddRange(go.components.OfType<T>());
             foreach (var child in go.transform.children)
             {
-                Collect(child.gameObject, list);
+                Collect(child.gameObject, list, includeInactive);
             }
         }
 
