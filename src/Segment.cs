@@ -59,6 +59,11 @@ public class Segment : MonoBehaviour
                 break;
             case SegmentStateEnum.Instanced:
                 CheckVisible(ZDistanceToPlayer, trackSegmentsLoaderProps);
+
+                // Already below the hide threshold, e.g. first updated behind the player, it hides
+                // and can go on to Unloaded.
+                if (ZDistanceToPlayer < trackSegmentsLoaderProps.distanceThresholdHide)
+                    state = SegmentStateEnum.Invisible;
                 break;
             case SegmentStateEnum.Initial:
                 CheckInstanced(ZDistanceToPlayer, trackSegmentsLoaderProps);
@@ -66,8 +71,8 @@ public class Segment : MonoBehaviour
                     state = SegmentStateEnum.Instanced;
                 break;
         }
-        // Invisible and Visible assume a child exists at index 0, so the segment must have been
-        // Instanced first.
+        // Visible assumes a child exists at index 0, so the segment must have been Instanced or
+        // Invisible first; Invisible loads it again after Unloaded destroyed it.
         ApplyStateChanges();
     }
 
@@ -98,6 +103,8 @@ public class Segment : MonoBehaviour
                 UnloadPrefab();
                 break;
             case SegmentStateEnum.Invisible:
+                if (transform.childCount == 0)
+                    InstantiateSegment(segmentPrefab = LoadPrefab());
                 transform.GetChild(0).gameObject.SetActive(false);
                 break;
             case SegmentStateEnum.Visible:
@@ -135,7 +142,11 @@ public class Segment : MonoBehaviour
 
     private void UnloadPrefab()
     {
-        // Unloads only assets nothing references; the instantiated child is not destroyed here.
+        // Destroys the instantiated child and drops the prefab, so that unloading the assets nothing
+        // references frees them.
+        if (transform.childCount > 0)
+            Destroy(transform.GetChild(0).gameObject);
+        segmentPrefab = null;
         Resources.UnloadUnusedAssets();
     }
 
