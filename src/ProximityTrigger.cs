@@ -40,7 +40,7 @@ public class ProximityTrigger : MonoBehaviour
     {
         if(currentCarTransform == null)
         {
-            currentCarTransform = GameManager.Instance.CurrentVehicleProperties.CurrentCar.transform;
+            currentCarTransform = GameManager.Instance?.CurrentVehicleProperties?.CurrentCar?.transform;
         }
 
         // Strictly closer than triggerDistance.

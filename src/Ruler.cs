@@ -28,11 +28,11 @@ public class Ruler : MonoBehaviour
     void OnDrawGizmos()
     {
 
-        // Color takes 0..1, so these values clamp, producing white.
-        Gizmos.color = new Color(255, 180, 20);
+        // Orange, given in bytes as Color32 takes them; Color takes 0..1.
+        Gizmos.color = new Color32(255, 180, 20, 255);
         Gizmos.DrawSphere(A, 1.0f);
 
-        Gizmos.color = new Color(255, 180, 20);
+        Gizmos.color = new Color32(255, 180, 20, 255);
         Gizmos.DrawSphere(B, 1.0f);
 
 

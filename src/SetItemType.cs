@@ -32,15 +32,16 @@ public class SetItemType : MonoBehaviour
 
     public void DeleteObj()
     {
-        for (int i = 0; i < transform.childCount; i++)
+        // From the last child down, as each removal shifts the later indices.
+        for (int i = transform.childCount - 1; i >= 0; i--)
             DestroyImmediate(transform.GetChild(i).gameObject);
     }
 
 
     public void SetType(ConsumableItemsContainerScriptableObj itemContainer)
     {
-        // Runs while iterating by index, so removal skips every other child.
-        for (int i = 0; i < transform.childCount; i++)
+        // From the last child down, as each removal shifts the later indices.
+        for (int i = transform.childCount - 1; i >= 0; i--)
             DestroyImmediate(transform.GetChild(i).gameObject);
 
         GameObject prefab = null;

@@ -40,7 +40,11 @@ public class SleepyRigidbody : MonoBehaviour
     [ExecuteInEditMode]
     private void Awake()
     {
-        rb.Sleep();
+        // Unset until FindRigidbody has run, e.g. just after the component is added in the editor.
+        if (rb != null)
+        {
+            rb.Sleep();
+        }
         if (colliders == null || colliders.Length == 0)
         {
             colliders = GetComponents<Collider>();
