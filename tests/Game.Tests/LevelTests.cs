@@ -265,7 +265,7 @@ public class LevelTests
     public void GoingOnAndBackKeepsOneWindowOfSegmentsWithNoneTwice()
     {
         var host = Run();
-        foreach (float z in new[] { 70f, -3f, 50f, 190f })
+        foreach (float z in new[] { 70f, 110f, -3f, 50f, 190f })
         {
             Place(host, z);
             AssertWindow();

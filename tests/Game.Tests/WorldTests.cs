@@ -55,6 +55,8 @@ public class WorldTests
         Shader.SetGlobalFloat("_Rotation", -1);
         Random.InitState(16);
         var host = Level();
+        // A piece added before FindRigidbody has found its rigidbody wakes without a fault.
+        new GameObject("Piece").AddComponent<SleepyRigidbody>();
 
         var style = Object.FindObjectOfType<TrackStyle>();
         Assert.Equal(new[] { style.fogColorNear, style.fogColorFar, style.colorFront, style.colorBack, style.colorLeft, style.colorRight, style.colorTop }, globals.Select(Shader.GetGlobalColor));
@@ -77,6 +79,27 @@ public class WorldTests
         }
         // The pile stood at (-9, 0, 35); its root, reset to the origin, took the hidden sources along.
         Assert.True((box.center + new Vector3(-9, 0, 35) - merged.bounds.center).magnitude < 1e-3f && (box.size - merged.bounds.size).magnitude < 1e-3f);
+        // Static sources shown again stand in for the merged mesh, and hidden give it back.
+        foreach (var r in sources)
+        {
+            r.gameObject.isStatic = true;
+        }
+        rocks.ShowMeshes();
+        Assert.All(sources, r => Assert.True(r.gameObject.activeInHierarchy && r.enabled));
+        Assert.False(merged.enabled);
+        rocks.HideMeshes();
+        Assert.All(sources, r => Assert.False(r.enabled));
+        Assert.True(merged.enabled);
+        // A pile whose root is a rock too merges the rock under it as well.
+        var pile = new GameObject("Pile");
+        var under = new GameObject("Rock");
+        under.transform.SetParent(pile.transform, false);
+        foreach (var go in new[] { pile, under })
+        {
+            go.AddComponent<MeshFilter>().sharedMesh = sources[0].GetComponent<MeshFilter>().sharedMesh;
+            go.AddComponent<MeshRenderer>().sharedMaterial = merged.sharedMaterial;
+        }
+        pile.AddComponent<MeshOptimizer>();
 
         var fireworks = Object.FindObjectOfType<EventOnTrigger>().GetComponentInChildren<ParticleSystem>();
         var flock = Object.FindObjectOfType<ProximityTrigger>().GetComponentInChildren<ParticleSystem>();
@@ -88,6 +111,8 @@ public class WorldTests
         float d = Vector3.Distance(arch.transform.position, Car.transform.position);
         Assert.InRange(d, 0, 20);
         Assert.Equal(0.2f + 0.8f * d / 20, arch.GetComponent<MeshRenderer>().sharedMaterial.GetFloat("_Opacity"), 3);
+        Assert.False(under.activeSelf);
+        Assert.Equal(16, pile.GetComponent<MeshFilter>().sharedMesh.vertexCount);
 
         var water = Object.FindObjectOfType<MeshDeformableWater>();
         var grass = Object.FindObjectOfType<MeshDeformablePlants>();
