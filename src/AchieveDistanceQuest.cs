@@ -9,9 +9,8 @@ public class AchieveDistanceQuest  : AbstractQuest
     
     protected override TaskState Evaluate()
     {
-        // The quest completes only when progress equals Max exactly, and only from the Ready
-        // state.
-        if (Progress.Current == Progress.Max && State == TaskState.Ready)
+        // The quest completes once progress reaches Max, and only from the Ready state.
+        if (Progress.Current >= Progress.Max && State == TaskState.Ready)
         {
             State = TaskState.RewardAwaits;     
             QuestManager.Instance.OnMainQuestTrigger(this);

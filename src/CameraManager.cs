@@ -106,7 +106,7 @@ public class CameraManager : MonoBehaviour
     private IEnumerator TranslateToCameraCoroutine(Camera newCamera)
     {
         var startPos = transform.position;
-        var startRot = transform.eulerAngles;
+        var startRot = transform.rotation;
         var startFieldOfView = Camera.main.fieldOfView;
         var progress = 0f;
         // Progress is in seconds and divided by the duration, so a duration of 1 with 0.5 s
@@ -125,9 +125,9 @@ public class CameraManager : MonoBehaviour
             // undershoot the target.
             var t = garageToStreetAnimation.Evaluate(progress / garageToStreetAnimationDuration);
             transform.position = Vector3.Lerp(startPos, newCamera.transform.position, t);
-            // Euler angles are blended component-wise, so a blend from 350 to 10 degrees turns the
-            // long way round through 180.
-            transform.eulerAngles = Vector3.Lerp(startRot, newCamera.transform.eulerAngles, t);
+            // Rotations are blended as quaternions, so a blend from 350 to 10 degrees turns the
+            // short way round through 0.
+            transform.rotation = Quaternion.Slerp(startRot, newCamera.transform.rotation, t);
             Camera.main.fieldOfView = Mathf.Lerp(startFieldOfView, newCamera.fieldOfView, t);
             if(gcg != null)
             {

@@ -18,6 +18,12 @@ public class DevSettingsHelper : MonoBehaviour
             GameManager.Instance.Spawner.VehicleInstantiatedEvent += OnVehicleInstantiated;
     }
 
+    private void OnDisable()
+    {
+        if (GameManager.Instance != null)
+            GameManager.Instance.Spawner.VehicleInstantiatedEvent -= OnVehicleInstantiated;
+    }
+
     private void OnVehicleInstantiated(ActiveVehicleProperties obj)
     {
         // The short delay lets the spawned car set itself up before its grades are overwritten.

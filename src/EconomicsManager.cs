@@ -294,7 +294,10 @@ public class EconomicsManager : MonoBehaviour
         var item = BlueprintRandomizer.GetItemRandomized();
         DataController.Instance?.SaveBlueprint(item);
         AddBlueprintToDictionary(item, value);
-        DataController.Instance.BlueprintsProperty += value;
+        if (DataController.Instance != null)
+        {
+            DataController.Instance.BlueprintsProperty += value;
+        }
         if (GameManager.Instance != null)
         {
             GameManager.Instance.BlueprintsPickedUp++;

@@ -32,11 +32,11 @@ public class FlagBehaviour : MonoBehaviour
         int trackId = 0;
         if(DataController.Instance != null) {
             trackId = DataController.Instance.ActiveTrack;
-        }
 
-        // Saved distances are truncated to whole units.
-        bestDistance = (int)DataController.Instance.GetTrackSave(trackId).maxDistance;
-        lastDistance = (int)DataController.Instance.GetTrackSave(trackId).lastDistance;
+            // Saved distances are truncated to whole units.
+            bestDistance = (int)DataController.Instance.GetTrackSave(trackId).maxDistance;
+            lastDistance = (int)DataController.Instance.GetTrackSave(trackId).lastDistance;
+        }
 
         switch (flagType)
         {
@@ -87,13 +87,13 @@ public class FlagBehaviour : MonoBehaviour
                 }
                 break;
             case FlagType.BestScore:
-                if(Mathf.Abs(bestDistance - carPos.z) < 50)
+                if(Mathf.Abs(bestDistance - GameManager.Instance.distance) < 50)
                 {
                     MoveFlag(bestDistance);
                 }
                 break;
             case FlagType.LastScore:
-                if(Mathf.Abs(lastDistance - carPos.z) < 50)
+                if(Mathf.Abs(lastDistance - GameManager.Instance.distance) < 50)
                 {
                     MoveFlag(lastDistance);
                 }

@@ -64,6 +64,8 @@ public class GyroCameraLevels : MonoBehaviour
             return;
 
         adjuster.CameraConfiguredEvent -= OnCameraConfigured;
+        if (GameManager.Instance != null)
+            GameManager.Instance.GameOverEvent -= OnGameOver;
     }
 
     bool EnableGyro()

@@ -19,7 +19,7 @@ public class ImAliveCMInteractObject : MonoBehaviour {
             var nowNear = IsNear(transform.position);
             if (nowNear && !alive) {
                 alive = true;
-                GameManager.Instance.OnCMInteractObjAppear(ObjCategory);
+                GameManager.Instance?.OnCMInteractObjAppear(ObjCategory);
             } else if (!nowNear & alive) {
                 alive = false;
                 GameManager.Instance?.OnCMInteractObjDissapear(ObjCategory);

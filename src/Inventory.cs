@@ -130,8 +130,7 @@ public class Inventory : MonoBehaviour
 
     public void UpdateItem(EquipmentScriptableObj item)
     {
-        // Matches by TypeName and reads slot.item, so every slot must hold an item and one must
-        // match.
-        SlotBtns.FirstOrDefault((slot) => { return slot.item.TypeName == item.TypeName; }).UpdateSlotState();
+        // Matches by TypeName, skipping empty slots; with no matching slot nothing is updated.
+        SlotBtns.FirstOrDefault((slot) => { return slot.item != null && slot.item.TypeName == item.TypeName; })?.UpdateSlotState();
     }
 }

@@ -3,10 +3,10 @@ using UnityEngine;
 public class NewHighscoreEffects : MonoBehaviour
 {
     [SerializeField] private ParticleSystem effect;
-    private void Start()
+    private void OnEnable()
     {
-        // Subscribed in Start but removed in OnDisable, so after being disabled and re-enabled it
-        // is no longer subscribed.
+        // Subscribed in OnEnable and removed in OnDisable, so it is subscribed again when
+        // re-enabled.
         GameManager.Instance.NewHighscoreEvent += NewHighscore;
     }
     private void OnDisable()

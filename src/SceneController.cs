@@ -134,7 +134,8 @@ public class SceneController : MonoBehaviour
     #region Fade And Reload Scene
     public void FadeAndLoadScene(SceneNamesEnum sceneEnum)
     {
-        // Requests made during any fade, in or out, are ignored rather than queued.
+        // Requests made during a switch, its fades and the loading between them, are ignored
+        // rather than queued.
         if (!isFading)
             StartCoroutine(FadeAndSwitchScenes(sceneEnum));
     }
@@ -149,6 +150,8 @@ public class SceneController : MonoBehaviour
 
         // Fade in to opaque first so the unload and load happen behind the cover.
         yield return StartCoroutine(Fade(1f));
+        // Fade clears the flag at its end; the switch goes on until the fade-out.
+        isFading = true;
 
         BeforeSceneUnload?.Invoke(nextScene);
 
@@ -159,16 +162,18 @@ public class SceneController : MonoBehaviour
         CurrentScene = sceneEnum;
         if (SceneLoadingEvent != null)
         {
-            // Waits for every loading task before AfterSceneLoad; with several subscribers only
-            // the last handler's coroutine is returned and awaited.
-            yield return StartCoroutine(SceneLoadingEvent?.Invoke(sceneEnum));
+            // Waits for every loading task before AfterSceneLoad, each subscriber's coroutine in
+            // turn.
+            foreach (SceneLoadingInProgress loading in SceneLoadingEvent.GetInvocationList())
+                yield return StartCoroutine(loading(sceneEnum));
         }
 
         AfterSceneLoad?.Invoke(sceneEnum);
         if (SceneDelayEvent != null)
         {
             // Delay tasks such as ads run after AfterSceneLoad but before the screen is revealed.
-            yield return StartCoroutine(SceneDelayEvent?.Invoke(sceneEnum));
+            foreach (SceneDelayHandler delay in SceneDelayEvent.GetInvocationList())
+                yield return StartCoroutine(delay(sceneEnum));
         }
 
         yield return StartCoroutine(Fade(0));

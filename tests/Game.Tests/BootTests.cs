@@ -101,7 +101,14 @@ public class BootTests
         Play.Launch(dir).Execute("quit");
         var host = Play.Launch(dir);
         DataController.Instance.CoinsProperty = 77;
+        // Each task the switch waits for runs, however many subscribe.
+        var tasks = new System.Collections.Generic.List<string>();
+        System.Collections.IEnumerator Task(string name) { tasks.Add(name); yield break; }
+        SceneController.Instance.SceneLoadingEvent += scene => Task("loading " + scene);
+        SceneController.Instance.SceneDelayEvent += scene => Task("ad");
+        SceneController.Instance.SceneDelayEvent += scene => Task("car");
         var lines = host.Execute("play");
+        Assert.Equal(new[] { "loading LevelScene", "ad", "car" }, tasks);
         Assert.Contains("scenes: Main, LevelScene", lines);
         Assert.Contains(lines, l => l.StartsWith("log: Loading: "));
         Assert.Equal(77, JsonUtility.FromJson<DataContainer>(System.IO.File.ReadAllText(System.IO.Path.Combine(dir, "save.json"))).Coins);
@@ -141,5 +148,15 @@ public class BootTests
         host.Settle();
         Assert.Equal(new[] { "Main", "LevelScene" }, Scenes());
         Assert.Equal(SceneNamesEnum.LevelScene, scenes.CurrentScene);
+
+        // Also while the scenes change behind the black screen, between the fades.
+        scenes.FadeAndLoadScene(SceneNamesEnum.Garage);
+        while (scenes.FaderCanvasGroup.blocksRaycasts)
+        {
+            host.Run(Host.Frame);
+        }
+        scenes.FadeAndLoadScene(SceneNamesEnum.IntroScene);
+        host.Settle();
+        Assert.Equal(new[] { "Main", "Garage" }, Scenes());
     }
 }

@@ -217,6 +217,8 @@ public class GarageTests
         Assert.Equal(1, Data.GetCarData().color);
         Assert.Equal(scheme.colorG, CarOnShow.GetComponentInChildren<MeshRenderer>().sharedMaterial.GetColor("_ColorG"));
         output = host.Execute("view Street");
+        // On the way the camera turns the short way, from 0 to -18 degrees.
+        Assert.InRange(Turn(0, Camera.main.transform.eulerAngles.y), -18f, 0f);
         Assert.Contains("animation: CarSwitcher/CarPlace/TractorGarage(Clone) toStreet", output);
         var director = Host.Find<PlayableDirector>("TimelineToStreet");
         Assert.Equal(PlayState.Playing, director.state);

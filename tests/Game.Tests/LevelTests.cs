@@ -196,6 +196,9 @@ public class LevelTests
         var host = Run(dir, data => data.CoinsProperty = 1000, "next", "rent");
         Assert.Equal(CarsEnum.Jeep, GameManager.Instance.Spawner.carType);
         Assert.False(Label("BestDistance").gameObject.activeSelf);
+        var effects = Object.FindObjectOfType<NewHighscoreEffects>();
+        effects.enabled = false;
+        effects.enabled = true;
         var lines = host.Execute("gas 2").Concat(host.Execute("brake 2")).Concat(UntilOver(host)).ToList();
         int best = Track.maxDistance;
         Assert.InRange(best, 40, 200);

@@ -65,7 +65,8 @@ public class QuestTests
         m.OnAchieveDistance(150);
         m.OnAchieveDistance(120);
         Assert.Equal((150, TaskState.Ready), (Quest<AchieveDistanceQuest>().Progress.Current, Quest<AchieveDistanceQuest>().State));
-        m.OnAchieveDistance(200);
+        // A run that ends past the goal reaches it too.
+        m.OnAchieveDistance(230);
         m.OnBlueprintPickedUp(1);
         m.OnBlueprintPickedUp(1);
         m.OnCoinPickedUp(60);

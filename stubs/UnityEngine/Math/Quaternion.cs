@@ -60,6 +60,17 @@ namespace UnityEngine
 
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
+        /// <summary>The rotation t of the way (clamped to 0..1) from a to b, turning the short way round.</summary>
+        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
+        {
+            t = Mathf.Clamp01(t);
+            float dot = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w, sign = dot < 0 ? -1 : 1;
+            float angle = MathF.Acos(Math.Min(dot * sign, 1f)), s = MathF.Sin(angle);
+            float wa = s < 1e-4f ? 1 - t : MathF.Sin((1 - t) * angle) / s;
+            float wb = (s < 1e-4f ? t : MathF.Sin(t * angle) / s) * sign;
+            return new Quaternion(wa * a.x + wb * b.x, wa * a.y + wb * b.y, wa * a.z + wb * b.z, wa * a.w + wb * b.w);
+        }
+
         /// <summary>The rotation whose forward is forward and whose up leans to upwards.</summary>
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
