@@ -91,7 +91,7 @@ public class CameraManager : MonoBehaviour
     {
         // Looked up on each transition so a garage camera created after this component still
         // receives base values.
-        gcg = FindObjectOfType(typeof(GyroCameraGarage)) as GyroCameraGarage;
+        gcg = FindObjectOfType<GyroCameraGarage>();
         // Only one transition runs at a time; a new request stops the old one and starts from
         // wherever the camera currently is.
         if (cameraTranslator != null)

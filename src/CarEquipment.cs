@@ -466,7 +466,7 @@ public class CarEquipment : MonoBehaviour
     {
         // Maps a level to 0..1 before the curve; for example level 2 of 4 samples the curve at
         // 0.5.
-        float val = ((float)grade / (float)MaxLevel);
+        float val = (float)grade / MaxLevel;
         val = progressCurve.Evaluate(val);
         return val;
     }
