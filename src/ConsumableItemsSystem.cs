@@ -161,8 +161,7 @@ public class ConsumableItemsSystem : MonoBehaviour
         Vector3 viewPos = Camera.main.WorldToViewportPoint(objPos);
         // Allows a 10% margin around the viewport, so items switch on slightly before they come
         // into frame.
-        bool isVisible = viewPos.z >= -0.1f && viewPos.x >= -0.1f && viewPos.x <= 1.1f && viewPos.y >= -0.1f && viewPos.y <= 1.1f;
-        return isVisible;
+        return viewPos.z >= -0.1f && viewPos.x >= -0.1f && viewPos.x <= 1.1f && viewPos.y >= -0.1f && viewPos.y <= 1.1f;
     }
     int GetFirstVisibleItemIndex()
     {
