@@ -153,7 +153,7 @@ public class CoinDispenser : MonoBehaviour
                         }
                     }
                     // Only item types above the enum's zero value get a denomination price.
-                    if (CoinTypeList[j + offset].ItemTypeEnum > 0)
+                    if (CoinTypeList[j + offset].ItemTypeEnum > ConsumableItemsEnum.None)
                     {
                         CoinTypeList[j + offset].Value = GetDenominationValue(CoinTypeList[j + offset].ItemTypeEnum);
                     }                   
