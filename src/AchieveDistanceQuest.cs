@@ -31,12 +31,12 @@ public class AchieveDistanceQuest  : AbstractQuest
         QuestManager.Instance.AchieveDistanceEvent -= OnAchieveDistance;
     }
 
-    private void OnAchieveDistance(int obj)
+    private void OnAchieveDistance(int distance)
     {
         // Shorter runs than the stored best are ignored.
-        if (Progress.Current < obj)
+        if (Progress.Current < distance)
         {
-            Progress.Current = obj;
+            Progress.Current = distance;
             Evaluate();
         }
     }

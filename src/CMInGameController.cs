@@ -93,9 +93,9 @@ public class CMInGameController : MonoBehaviour
 		StartCoroutine(Check());
 	}
 
-	void OnCMObjectDisappear(CMInteractibleCategoryEnum obj)
+	void OnCMObjectDisappear(CMInteractibleCategoryEnum category)
 	{
-		switch (obj)
+		switch (category)
 		{
 			case CMInteractibleCategoryEnum.BigInteractible:
 				BigObjCam.gameObject.SetActive(false);
@@ -107,9 +107,9 @@ public class CMInGameController : MonoBehaviour
 		}
 	}
 
-	void OnCMObjectAppearEvent(CMInteractibleCategoryEnum obj)
+	void OnCMObjectAppearEvent(CMInteractibleCategoryEnum category)
 	{
-		switch (obj)
+		switch (category)
 		{
 			case CMInteractibleCategoryEnum.BigInteractible:
 				BigObjCam.gameObject.SetActive(true);
@@ -123,10 +123,10 @@ public class CMInGameController : MonoBehaviour
 
 
 
-	void OnCarInstantiated(ActiveVehicleProperties obj)
+	void OnCarInstantiated(ActiveVehicleProperties properties)
 	{
-		rb = obj.ActiveVehicleController.vehicleRigidbody;
-		tr = obj.CurrentCar.transform;
+		rb = properties.ActiveVehicleController.vehicleRigidbody;
+		tr = properties.CurrentCar.transform;
 
 		// Every spawn appends these again, so the list grows with duplicates on respawn.
 		CMList.Add(PrimaryCam);

@@ -34,7 +34,7 @@ public class CameraManager : MonoBehaviour
     private IEnumerator cameraTranslator;
     [SerializeField] private float garageToStreetAnimationDuration = 1f;
     [SerializeField] private AnimationCurve garageToStreetAnimation;
-    private GyroCameraGarage gcg;
+    private GyroCameraGarage gyroCamera;
     #endregion
     #region Public methods
 
@@ -59,10 +59,10 @@ public class CameraManager : MonoBehaviour
     /// <returns>Current scene name from the SceneController.</returns>
     private SceneNamesEnum? GetCurrentScene()
     {
-        SceneNamesEnum? sne = null;
+        SceneNamesEnum? currentScene = null;
         if (SceneController.Instance != null)
         {
-            sne = SceneController.Instance.CurrentScene;
+            currentScene = SceneController.Instance.CurrentScene;
         } //get current scene with sceneController
         else
         {
@@ -74,11 +74,11 @@ public class CameraManager : MonoBehaviour
                 // No break, so if two enum names differ only by case the last match wins; no match
                 // leaves the result null.
                 if (activeScene.ToLower() == scene.ToString().ToLower())
-                    sne = scene;
+                    currentScene = scene;
             }
         } //or with sceneManager
 
-        return sne;
+        return currentScene;
     }
     #endregion
 
@@ -91,7 +91,7 @@ public class CameraManager : MonoBehaviour
     {
         // Looked up on each transition so a garage camera created after this component still
         // receives base values.
-        gcg = FindObjectOfType<GyroCameraGarage>();
+        gyroCamera = FindObjectOfType<GyroCameraGarage>();
         // Only one transition runs at a time; a new request stops the old one and starts from
         // wherever the camera currently is.
         if (cameraTranslator != null)
@@ -129,11 +129,11 @@ public class CameraManager : MonoBehaviour
             // short way round through 0.
             transform.rotation = Quaternion.Slerp(startRot, newCamera.transform.rotation, t);
             Camera.main.fieldOfView = Mathf.Lerp(startFieldOfView, newCamera.fieldOfView, t);
-            if(gcg != null)
+            if(gyroCamera != null)
             {
                 // Keeps the garage camera's base pose in step every frame so its own motion is
                 // applied around the moving camera.
-                gcg.UpdateBaseValues(transform.eulerAngles, transform.position);
+                gyroCamera.UpdateBaseValues(transform.eulerAngles, transform.position);
             }
             yield return null;
         }
@@ -142,9 +142,9 @@ public class CameraManager : MonoBehaviour
         transform.position = newCamera.transform.position;
         transform.eulerAngles = newCamera.transform.eulerAngles;
         Camera.main.fieldOfView = newCamera.fieldOfView;
-        if (gcg != null)
+        if (gyroCamera != null)
         {
-            gcg.UpdateBaseValues(transform.eulerAngles, transform.position);
+            gyroCamera.UpdateBaseValues(transform.eulerAngles, transform.position);
         }
         yield return null;
     }

@@ -177,16 +177,16 @@ public class CarEquipment : MonoBehaviour
     #endregion
     #region Private methods
     // Called when an item is visible to the camera
-    void OnItemVisible(SetItemType arg1, Transform arg2)
+    void OnItemVisible(SetItemType item, Transform itemTransform)
     {
         // Only items within the magnet radius are collected, and nitro items are never pulled in.
-        if (Vector3.Distance(transform.position, arg2.position) <= magnetPowerDistance)
+        if (Vector3.Distance(transform.position, itemTransform.position) <= magnetPowerDistance)
         {
-            if (arg1.ItemTypeEnum == ConsumableItemsEnum.Nitro) return;
+            if (item.ItemTypeEnum == ConsumableItemsEnum.Nitro) return;
             // Each item is added once and only while its spawned object still exists.
-            if (arg1.SpawnedObjDetails.SpawnedObjLink != null && magntesList.FirstOrDefault(arg => arg == arg1) == null)
+            if (item.SpawnedObjDetails.SpawnedObjLink != null && magntesList.FirstOrDefault(arg => arg == item) == null)
             {
-                magntesList.Add(arg1);
+                magntesList.Add(item);
             }
 
         }
@@ -228,9 +228,9 @@ public class CarEquipment : MonoBehaviour
     {
         // The level becomes a 0..1 grade through the progress curve, then picks the radius between
         // the Magnet min and max.
-        var gade = GetGradeValue(MagnetLevel);
+        var grade = GetGradeValue(MagnetLevel);
         //Set MagnetPower for OnItemVisible method, change by changing magnetPower value
-        magnetPowerDistance = Mathf.Lerp(PerksBounds.Magnet.Min, PerksBounds.Magnet.Max, gade);
+        magnetPowerDistance = Mathf.Lerp(PerksBounds.Magnet.Min, PerksBounds.Magnet.Max, grade);
     }
     #endregion
     #endregion
@@ -491,11 +491,11 @@ public class CarEquipment : MonoBehaviour
         {
             return;
         }
-        var nitroLvl = GetGradeValue(LowFuelBoosterLevel);
-        var nitroLerped = Mathf.Lerp(PerksBounds.LowFuelEngineBoost.Min, PerksBounds.LowFuelEngineBoost.Max, nitroLvl);
+        var lowFuelLvl = GetGradeValue(LowFuelBoosterLevel);
+        var fuelThreshold = Mathf.Lerp(PerksBounds.LowFuelEngineBoost.Min, PerksBounds.LowFuelEngineBoost.Max, lowFuelLvl);
 
         //Check fuel: the boost fires once, on the frame the fuel falls to the threshold
-        if (lastFuelAmount > nitroLerped && controller.fuel.Amount <= nitroLerped)
+        if (lastFuelAmount > fuelThreshold && controller.fuel.Amount <= fuelThreshold)
         {
             EnableNitro(3);
         }
@@ -582,16 +582,16 @@ public class CarEquipment : MonoBehaviour
             return;
         }
         // Forward speed at which the wing force reaches full strength.
-        var maxRotSpeed = 10;
+        var maxForwardSpeed = 10;
 
         var velY = controller.vehicleRigidbody.velocity.y;
-        var currRotSpeed = controller.vehicleRigidbody.velocity.z;
+        var forwardSpeed = controller.vehicleRigidbody.velocity.z;
         // Wings only act while airborne and falling faster than 2 units per second.
         if (JumpCheck() && velY < -2)
         {
             // Wing force scales with forward velocity; for example z at 5 gives half power, and
             // reversing gives none.
-            var anglePowerByVelZ = Mathf.Clamp01(currRotSpeed / maxRotSpeed);
+            var anglePowerByVelZ = Mathf.Clamp01(forwardSpeed / maxForwardSpeed);
             var finalForce = baseParams.BaseWingsPower * calcValues.LerpedWingsPower * anglePowerByVelZ * Time.deltaTime;
             // VelocityChange ignores mass, and the deltaTime factor makes the total change in
             // speed independent of frame rate.

@@ -26,10 +26,10 @@ public class ConsumableCollectedEffect : MonoBehaviour {
     /// itemsColors must have an entry for every item type that raises ItemDetectEvent, or the
     /// lookup fails.
     /// </summary>
-    private void OnItemDetected(ConsumableItemsEnum obj)
+    private void OnItemDetected(ConsumableItemsEnum item)
     {
         var main = ps.main;
-        main.startColor = consumableItemsSO.itemsColors[obj];
+        main.startColor = consumableItemsSO.itemsColors[item];
         ps.Play();
     }
 }
