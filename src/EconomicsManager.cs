@@ -44,8 +44,8 @@ public class EconomicsManager : MonoBehaviour
     //good for UI
     public List<Denomination> CalculateCoinsAmount(out float sum, out float coinsSum)
     {
-        float srm = 0;
-        float csm = 0;
+        float totalValue = 0;
+        float totalCoins = 0;
         for (int i = 0; i < DenominationList.Count; i++)
         {
             float CoinsValue = 0;
@@ -53,11 +53,11 @@ public class EconomicsManager : MonoBehaviour
             // 30000. Rounding means sum can differ from Reward.
             CoinsValue = Reward / DenominationList[i].Value;
             DenominationList[i].Amount = Mathf.Round(CoinsValue * DenominationList[i].Percent);
-            srm += DenominationList[i].Amount * DenominationList[i].Value;
-            csm += DenominationList[i].Amount;
+            totalValue += DenominationList[i].Amount * DenominationList[i].Value;
+            totalCoins += DenominationList[i].Amount;
         }
-        sum = srm;
-        coinsSum = csm;
+        sum = totalValue;
+        coinsSum = totalCoins;
         return DenominationList;
     }
 
@@ -193,18 +193,18 @@ public class EconomicsManager : MonoBehaviour
 
     private float[] CalculateRestCoins()
     {
-        float srm = 0;
-        float csm = 0;
+        float totalValue = 0;
+        float totalCoins = 0;
         for (int i = 0; i < DenominationList.Count; i++)
         {
-            srm += DenominationList[i].Amount * DenominationList[i].Value;
-            csm += DenominationList[i].Amount;
+            totalValue += DenominationList[i].Amount * DenominationList[i].Value;
+            totalCoins += DenominationList[i].Amount;
         }
-        float rest = (float)Reward - srm;
+        float rest = (float)Reward - totalValue;
 
         float[] coinquantity = new float[DenominationList.Count];
 
-        DenominationList = DenominationList.OrderBy(arg1 => arg1.Value).ToList();
+        DenominationList = DenominationList.OrderBy(d => d.Value).ToList();
 
         if (DenominationList[0].Value < rest)
         {

@@ -74,11 +74,11 @@ public class FuelByTime {
         {
             // Burn rate is at least 1 per second; full throttle with Multiplier 2 gives 2, so
             // MaxAmount 10 lasts 5 seconds at efficiency 1.
-            float val = Mathf.Clamp( Multiplier * Mathf.Abs(input.VerticalInput), 1 , Mathf.Infinity);
+            float burnRate = Mathf.Clamp( Multiplier * Mathf.Abs(input.VerticalInput), 1 , Mathf.Infinity);
             // With all wheels off the ground only the base rate of 1 is burned.
             if (GameManager.Instance.WheelsGroundedCount == 0)
-                val = 1;
-            Amount = Mathf.Clamp(Amount - Time.deltaTime * val/efficiency, 0, Mathf.Infinity);
+                burnRate = 1;
+            Amount = Mathf.Clamp(Amount - Time.deltaTime * burnRate/efficiency, 0, Mathf.Infinity);
             // The clamp makes Amount exactly 0 when empty, so the exact comparison is reliable.
             if (Amount.Equals(0))
                 GameManager.Instance.OnFuelRanOut(vc.engine, ref vehicleActive);

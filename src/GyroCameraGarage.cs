@@ -35,9 +35,9 @@ public class GyroCameraGarage : MonoBehaviour
 		adjuster.CameraConfiguredEvent += OnCameraConfigured;
     }
 	
-	private void OnCameraConfigured(Camera obj)
+	private void OnCameraConfigured(Camera camera)
 	{
-		mainCamera = obj;
+		mainCamera = camera;
 		// The base pose is captured before the gyro is enabled, so the clamp limits are centred on
 		// the configured pose.
 		baseRot = mainCamera.transform.localRotation.eulerAngles;

@@ -38,9 +38,9 @@ public class GyroCameraLevels : MonoBehaviour
         GameManager.Instance.GameOverEvent += OnGameOver;
     }
 
-    private void OnCameraConfigured(Camera obj)
+    private void OnCameraConfigured(Camera camera)
     {
-        mainCamera = obj;
+        mainCamera = camera;
         // The base pose is taken after configuration so clamping and easing centre on the adjusted
         // camera, not its prefab pose.
         baseRot = mainCamera.transform.localRotation.eulerAngles;

@@ -33,9 +33,9 @@ public class HitInteractableQuest : AbstractQuest
         QuestManager.Instance.HitInteractableEvent -= OnHitInteractable;
     }
 
-    private void OnHitInteractable(InteractableObjectsEnum obj)
+    private void OnHitInteractable(InteractableObjectsEnum interactable)
     {
-        if (obj == InteractableType)
+        if (interactable == InteractableType)
         {
             Evaluate();
         }

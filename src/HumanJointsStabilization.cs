@@ -8,8 +8,8 @@ public class HumanJointsStabilization : MonoBehaviour
 {
     void Start()
     {
-        CharacterJoint[] jointsS = GetComponentsInChildren<CharacterJoint>();
-        foreach (var j in jointsS)
+        CharacterJoint[] joints = GetComponentsInChildren<CharacterJoint>();
+        foreach (var j in joints)
         {
             j.enableProjection = true;
         }
