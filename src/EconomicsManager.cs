@@ -200,7 +200,7 @@ public class EconomicsManager : MonoBehaviour
             totalValue += DenominationList[i].Amount * DenominationList[i].Value;
             totalCoins += DenominationList[i].Amount;
         }
-        float rest = (float)Reward - totalValue;
+        float rest = Reward - totalValue;
 
         float[] coinquantity = new float[DenominationList.Count];
 

@@ -34,8 +34,8 @@ public class FlagBehaviour : MonoBehaviour
             trackId = DataController.Instance.ActiveTrack;
 
             // Saved distances are truncated to whole units.
-            bestDistance = (int)DataController.Instance.GetTrackSave(trackId).maxDistance;
-            lastDistance = (int)DataController.Instance.GetTrackSave(trackId).lastDistance;
+            bestDistance = DataController.Instance.GetTrackSave(trackId).maxDistance;
+            lastDistance = DataController.Instance.GetTrackSave(trackId).lastDistance;
         }
 
         switch (flagType)
