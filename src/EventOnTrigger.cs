@@ -10,7 +10,7 @@ public class EventOnTrigger : MonoBehaviour
     [SerializeField] UnityEvent events;
     private void OnTriggerEnter(Collider other)
     {
-        if(!((triggerMask & (1 << other.gameObject.layer)) == 0))
+        if((triggerMask & (1 << other.gameObject.layer)) != 0)
         {
             events.Invoke();
         }

@@ -128,7 +128,7 @@ public class GameManager : MonoBehaviour
             // Distance is the whole number of units travelled forward along world z from the
             // spawner, and is never negative.
             distance = (int)(Spawner.currentCar.transform.position.z - Spawner.transform.position.z);
-            distance = distance > 0 ? distance : distance = 0;
+            distance = distance > 0 ? distance : 0;
             QuestManager.Instance?.OnAchieveDistance(distance);
         }
     }
