@@ -143,17 +143,17 @@ public class SceneController : MonoBehaviour
     {
         var activeScene = SceneManager.GetActiveScene();
         // Throws if the active scene's name is not an enum member; the name passed to the two
-        // events is the scene being left, despite the variable name.
-        var nextScene = (SceneNamesEnum)Enum.Parse(typeof(SceneNamesEnum), activeScene.name);
+        // events is the scene being left.
+        var previousScene = (SceneNamesEnum)Enum.Parse(typeof(SceneNamesEnum), activeScene.name);
         
-        BeforeSceneFade?.Invoke(nextScene);
+        BeforeSceneFade?.Invoke(previousScene);
 
         // Fade in to opaque first so the unload and load happen behind the cover.
         yield return StartCoroutine(Fade(1f));
         // Fade clears the flag at its end; the switch goes on until the fade-out.
         isFading = true;
 
-        BeforeSceneUnload?.Invoke(nextScene);
+        BeforeSceneUnload?.Invoke(previousScene);
 
         // The unload is not awaited, so the old scene may still be unloading while the new one
         // loads.
