@@ -27,23 +27,23 @@ public class Magnet : MonoBehaviour
     {
     }
 
-    private void OnItemVisible(SetItemType arg1, Transform arg2)
+    private void OnItemVisible(SetItemType item, Transform itemTransform)
     {
         // The distance is measured from the point raised by correction, not the pivot, and must be
         // under 3 units.
-        if (Vector3.Distance(transform.position + correction, arg2.position) < 3)
+        if (Vector3.Distance(transform.position + correction, itemTransform.position) < 3)
         {
             // Jerrycans and nitro are never pulled.
-            if (arg1.ItemTypeEnum == ConsumableItemsEnum.Jerrycan || arg1.ItemTypeEnum == ConsumableItemsEnum.Nitro)
+            if (item.ItemTypeEnum == ConsumableItemsEnum.Jerrycan || item.ItemTypeEnum == ConsumableItemsEnum.Nitro)
             {
                 return;
             }
-            if (arg1.SpawnedObjDetails.SpawnedObjLink != null)
+            if (item.SpawnedObjDetails.SpawnedObjLink != null)
             {
                 // Each item is added once, even if the visibility event fires for it again.
-                if (magntesList.FirstOrDefault(arg => arg == arg1) == null)
+                if (magntesList.FirstOrDefault(arg => arg == item) == null)
                 {
-                    magntesList.Add(arg1);
+                    magntesList.Add(item);
                 }
             }
         }
