@@ -22,8 +22,7 @@ public class ItemsDetector : MonoBehaviour
         if (((1 << other.gameObject.layer) & ScanLayer.value) == 0)
             return;
 
-        ItemType item = null;
-        item = other.GetComponent<ItemType>();
+        ItemType item = other.GetComponent<ItemType>();
         if (item == null)
             return;
 
