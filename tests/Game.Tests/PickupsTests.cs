@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 12 (pickups) and 13 (stunts), played through the example's level.</summary>
+/// <summary>Pickups and stunts, played through the example's level.</summary>
 public class PickupsTests
 {
     /// <summary>A later launch, in the garage, with these perks equipped at level 1.</summary>

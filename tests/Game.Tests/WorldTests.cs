@@ -44,7 +44,7 @@ public class WorldTests
     static HitInteractableQuest HitQuest => QuestManager.Instance.QuestCollections.First(c => c.CarTypeName == DataController.Instance.ActiveVehicle).Quests.OfType<HitInteractableQuest>().First();
 
     [Fact]
-    public void Job16_DrivingThroughTheWorld_PropsWaterGrassTriggersAndSceneryReactToTheCar()
+    public void DrivingThroughTheWorld_PropsWaterGrassTriggersAndSceneryReactToTheCar()
     {
         var globals = new[] { "_FogColorNear", "_FogColorFar", "_ColorFront", "_ColorBack", "_ColorLeft", "_ColorRight", "_ColorTop" };
         foreach (var name in globals)
@@ -164,7 +164,7 @@ public class WorldTests
     static float Angle(float degrees) => degrees > 180 ? degrees - 360 : degrees;
 
     [Fact]
-    public void Job17_LevelCamerasFollowTheCarSwitchBySpeedAndInteractablesAndSwayWithTheGyroAfterGameOver()
+    public void LevelCamerasFollowTheCarSwitchBySpeedAndInteractablesAndSwayWithTheGyroAfterGameOver()
     {
         var host = Level();
         var main = Camera.main;
