@@ -59,7 +59,7 @@ public class SetItemType : MonoBehaviour
         }
 
         // If no prefab matches, prefab stays null and Instantiate fails.
-        GameObject g = Instantiate(prefab) as GameObject;
+        GameObject g = Instantiate(prefab);
         g.transform.parent = transform;
         g.transform.localPosition = Vector3.zero;
     }

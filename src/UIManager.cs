@@ -41,8 +41,8 @@ public class UIManager : MonoBehaviour
 
         if (DataController.Instance != null)
         {
-            // Best endless distance cut to whole metres; zero or less hides the label.
-            meters = (int)DataController.Instance.GetTrackSave((int)TrackTypeEnum.Endless).maxDistance;
+            // Best endless distance in whole metres; zero or less hides the label.
+            meters = DataController.Instance.GetTrackSave((int)TrackTypeEnum.Endless).maxDistance;
         }
 
         if (meters > 0)

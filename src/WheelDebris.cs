@@ -21,7 +21,7 @@ public class WheelDebris : MonoBehaviour
 
         if (debrisParticlesPrefab != null)
         {
-            GameObject parti = (GameObject)Instantiate(debrisParticlesPrefab, base.transform.position, debrisParticlesPrefab.transform.rotation, base.transform);
+            GameObject parti = Instantiate(debrisParticlesPrefab, base.transform.position, debrisParticlesPrefab.transform.rotation, base.transform);
             debris = parti.GetComponent<ParticleSystem>();
         }
     }
