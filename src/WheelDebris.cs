@@ -17,11 +17,11 @@ public class WheelDebris : MonoBehaviour
     void Start()
     {
         // Must sit as a child of the WheelController's object.
-        wheelController = base.transform.parent.GetComponent<WheelController>();
+        wheelController = transform.parent.GetComponent<WheelController>();
 
         if (debrisParticlesPrefab != null)
         {
-            GameObject parti = Instantiate(debrisParticlesPrefab, base.transform.position, debrisParticlesPrefab.transform.rotation, base.transform);
+            GameObject parti = Instantiate(debrisParticlesPrefab, transform.position, debrisParticlesPrefab.transform.rotation, transform);
             debris = parti.GetComponent<ParticleSystem>();
         }
     }

@@ -28,7 +28,7 @@ public class WindageResistance : MonoBehaviour
 
         if (UseWindResist)
         {
-            Vector3 relativeVelocity = base.transform.InverseTransformDirection(rb.velocity);
+            Vector3 relativeVelocity = transform.InverseTransformDirection(rb.velocity);
             UpdateDrag(relativeVelocity);
         }
     }
@@ -41,6 +41,6 @@ public class WindageResistance : MonoBehaviour
         Vector3 localDrag = Vector3.Scale(DragMultiplier, tmp);
 
         // Multiplied by mass and deltaTime, so the effect depends on the fixed step size.
-        rb.AddForce(base.transform.TransformDirection(localDrag) * rb.mass * Time.deltaTime);
+        rb.AddForce(transform.TransformDirection(localDrag) * rb.mass * Time.deltaTime);
     }
 }
