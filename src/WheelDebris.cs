@@ -21,8 +21,8 @@ public class WheelDebris : MonoBehaviour
 
         if (debrisParticlesPrefab != null)
         {
-            GameObject parti = Instantiate(debrisParticlesPrefab, transform.position, debrisParticlesPrefab.transform.rotation, transform);
-            debris = parti.GetComponent<ParticleSystem>();
+            GameObject particles = Instantiate(debrisParticlesPrefab, transform.position, debrisParticlesPrefab.transform.rotation, transform);
+            debris = particles.GetComponent<ParticleSystem>();
         }
     }
 
@@ -38,12 +38,12 @@ public class WheelDebris : MonoBehaviour
         {
             // Grows with slip times force plus a force term; e.g. slip 0.5 and force 2000 give 5 +
             // 2 = 7.
-            float pEM = (wheelController.forwardFriction.slip * wheelController.forwardFriction.force / 200) + (wheelController.forwardFriction.force / 1000);
+            float emissionRate = (wheelController.forwardFriction.slip * wheelController.forwardFriction.force / 200) + (wheelController.forwardFriction.force / 1000);
             // Capped at 15 particles per second.
-            pEM = Mathf.Clamp(pEM, 0, 15);
+            emissionRate = Mathf.Clamp(emissionRate, 0, 15);
 
             var em = debris.emission;
-            em.rateOverTimeMultiplier = pEM;
+            em.rateOverTimeMultiplier = emissionRate;
 
             var m = debris.main;
             m.startSpeed = Mathf.Clamp(wheelController.forwardFriction.force / 1000, 0, 6);

@@ -48,15 +48,15 @@ namespace UI.Garage
 		}
 		private void UpdatePanel(CarProperties carProperties)
 		{
-			DataController m_DataController = DataController.Instance;
+			DataController dataController = DataController.Instance;
 
-			if (m_DataController == null)
+			if (dataController == null)
 			{
 				return;
 			}
 
 			// Rows are shown only for unlocked cars.
-			switch (m_DataController.GetCarData().Access)
+			switch (dataController.GetCarData().Access)
 			{
 				case VehicleAccess.Unlocked:
 					SetButtonsActive(true);
@@ -85,10 +85,10 @@ namespace UI.Garage
 
 		public void VehicleUpgraded(CarComponentsEnum component)
 		{
-			var localization = carSwitcher.GetComponent<VehicleAnimationHelper>();
-			if (localization != null)
+			var animationHelper = carSwitcher.GetComponent<VehicleAnimationHelper>();
+			if (animationHelper != null)
 			{
-				localization.VehicleUpgraded();
+				animationHelper.VehicleUpgraded();
 			}
 
 			carSwitcher.CarUpgraded();
