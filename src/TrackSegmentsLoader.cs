@@ -200,9 +200,7 @@ public class TrackSegmentsLoader : MonoBehaviour
 
     private GameObject LoadAndInstantiate(int segmentIndex, Vector3 position)
     {
-        GameObject segmentObject = null;
-        segmentObject = LoadSegment(segmentIndex);
-        return InstantiateSegment(segmentObject, position);
+        return InstantiateSegment(LoadSegment(segmentIndex), position);
     }
 
     GameObject LoadSegment(int segmentIndex)
@@ -212,8 +210,7 @@ public class TrackSegmentsLoader : MonoBehaviour
     }
      IEnumerator UnloadAsync()
      {
-         AsyncOperation op = Resources.UnloadUnusedAssets();
-         yield return op;
+         yield return Resources.UnloadUnusedAssets();
      }
 
     private IEnumerator LoadSegmentAsync(int segmentIndex, Action<GameObject> action)
