@@ -96,8 +96,8 @@ public class SetTextValues : MonoBehaviour
             // becomes "Engine 3". A multi-word label such as "Flip Force 2" would become "Flip 3".
             // Text with no whitespace is left as it is.
             string pattern = @"(?<=\s).+";
-            string input = grade.ToString();
-            string result = new Regex(pattern).Replace(text, input);
+            string replacement = grade.ToString();
+            string result = new Regex(pattern).Replace(text, replacement);
             GetComponentInChildren<Text>().text = result;
         }
     }
