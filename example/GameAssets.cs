@@ -7,7 +7,7 @@ using UnityEngine;
 
 public static class GameAssets
 {
-    /// <summary>The cars in garage order (the boot DataController's СarProps).</summary>
+    /// <summary>The cars in garage order (the boot DataController's CarProps).</summary>
     public static CarProps Cars;
 
     /// <summary>The nine equipment items, in EquipmentEnum order.</summary>

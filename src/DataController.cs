@@ -19,7 +19,7 @@ public class DataController : MonoBehaviour
     /// <summary>
     /// Every car, in garage order.
     /// </summary>
-    public CarProps СarProps;
+    public CarProps CarProps;
 
     private DataContainer data;
     private bool loaded;
@@ -97,7 +97,7 @@ public class DataController : MonoBehaviour
 
     public CarProperties GetCarProperties(CarsEnum type)
     {
-        return СarProps.carProperties.Find(p => p.type == type);
+        return CarProps.carProperties.Find(p => p.type == type);
     }
 
     public CarProperties GetCurrentCarProperties()

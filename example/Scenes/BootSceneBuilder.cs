@@ -26,7 +26,7 @@ public static class BootSceneBuilder
 
     static void Build()
     {
-        new GameObject("DataController").AddComponent<DataController>().СarProps = GameAssets.Cars;
+        new GameObject("DataController").AddComponent<DataController>().CarProps = GameAssets.Cars;
         new GameObject("TimeManager").AddComponent<TimeManager>();
 
         var fader = Ui.Add<CanvasGroup>(Ui.Node(null, "Canvas").transform, "Fader");

@@ -24,7 +24,7 @@ public static class DevSceneBuilder
 
     public static void Build()
     {
-        new GameObject("DataController").AddComponent<DataController>().СarProps = GameAssets.Cars;
+        new GameObject("DataController").AddComponent<DataController>().CarProps = GameAssets.Cars;
         var floor = new GameObject("Floor").AddComponent<BoxCollider>();
         floor.size = new Vector3(20, 1, 200);
         floor.center = new Vector3(0, -0.5f, 0);

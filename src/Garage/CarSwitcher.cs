@@ -131,7 +131,7 @@ namespace Garage
         private CarsEnum TwistUpToCar(DirectionEnum direction)
         {
             int d = direction == DirectionEnum.NextCar ? 1 : -1;
-            List<CarProperties> props = DataController.Instance.СarProps.carProperties;
+            List<CarProperties> props = DataController.Instance.CarProps.carProperties;
             CarsEnum result = CarsEnum.Tractor;
 
             for (int i = 0; i < props.Count; i++)
