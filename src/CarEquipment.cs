@@ -623,7 +623,7 @@ public class CarEquipment : MonoBehaviour
         var grade = GetGradeValue(centerOfMassLevel);
         // The offset is blended from zero toward the configured vector by grade and added to the
         // current offset.
-        refs.COM.centerOfMassOffset += Vector3.Lerp(new Vector3(0, 0, 0), PerksBounds.CenterOfMass, grade);
+        refs.COM.centerOfMassOffset += Vector3.Lerp(Vector3.zero, PerksBounds.CenterOfMass, grade);
     }
     #endregion
 }

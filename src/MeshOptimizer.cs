@@ -56,7 +56,7 @@ public class MeshOptimizer : MonoBehaviour
         // where the sources were.
         transform.position = new Vector3();
         transform.eulerAngles = new Vector3();
-        transform.localScale = new Vector3(1, 1, 1);
+        transform.localScale = Vector3.one;
         // After static batching, this object should no longer be moved.
         StaticBatchingUtility.Combine(new GameObject[1] { this.gameObject },this.gameObject);
         this.gameObject.SetActive(true);

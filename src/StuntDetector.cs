@@ -250,9 +250,9 @@ public class StuntDetector : MonoBehaviour
         if (JumpCheck())
         {
             if (Vector3.Dot(rb.angularVelocity.normalized, Vector3.left) >= BackFlip.Precision)
-                BackFlip.Progress += rb.angularVelocity.magnitude * Time.deltaTime * 57.29578f;
+                BackFlip.Progress += rb.angularVelocity.magnitude * Time.deltaTime * Mathf.Rad2Deg;
             if (Vector3.Dot(rb.angularVelocity.normalized, Vector3.right) >= FrontFlip.Precision)
-                FrontFlip.Progress += rb.angularVelocity.magnitude * Time.deltaTime * 57.29578f;
+                FrontFlip.Progress += rb.angularVelocity.magnitude * Time.deltaTime * Mathf.Rad2Deg;
 
             // Progress restarts at zero, so a long airtime can count several flips; Count keeps
             // the total.
